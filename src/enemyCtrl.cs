@@ -145,8 +145,8 @@ public class enemyCtrl : PunBehaviour {
 		aSource.PlayOneShot(aSource.clip);
 		StopCoroutine("idzZaGraczem");
 		int atk = 10;
-		// The bar is scaled from hp before this hit is subtracted, so it lags one hit behind; 100
-		// hp is taken as full, e.g. hp 70 gives scale 0.7.
+		hp-=atk;
+		// 100 hp is taken as full, e.g. hp 70 gives scale 0.7.
 		pasek.localScale = new Vector3(hp/100f,1,1);
 		if(mojeZachowanie == enemyCtrl.zachowanie.tchorzliwy)
 		{
@@ -155,8 +155,6 @@ public class enemyCtrl : PunBehaviour {
 			StopCoroutine("reachPos");
 			StartCoroutine("reachPos");
 		}
-		// Checked before subtracting, so with 100 hp and 10 per hit the enemy dies on the eleventh
-		// hit, when hp is already 0.
 		if(hp<=0)
 		{
 			PhotonNetwork.Destroy(this.gameObject);
@@ -165,7 +163,6 @@ public class enemyCtrl : PunBehaviour {
 			StopAllCoroutines();
 			CancelInvoke("wlaczAnimacjeIdle");
 		}else{
-			hp-=atk;
 			if(mojeZachowanie!=enemyCtrl.zachowanie.pasywny && mojeZachowanie !=enemyCtrl.zachowanie.tchorzliwy)
 			{
 				StartCoroutine("idzZaGraczem");

@@ -34,6 +34,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 	Transform pasek;
 	SkinnedMeshRenderer smr;
 	triceratopsFamilyCtrl wasctrl;
+	wifeAndSonCtrl wsctrl;
 
 	GameObject uiInfoBehaviour;
 
@@ -152,7 +153,8 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 			}else if(player.tag == "family")
 			{
 				wasctrl = player.GetComponent<triceratopsFamilyCtrl>();
-				wasctrl.myHp();
+				wsctrl = player.GetComponent<wifeAndSonCtrl>();
+				if(wsctrl != null) wsctrl.myHp(); else wasctrl.myHp();
 			}
 		}
 		if(player.tag == "Player")
@@ -169,9 +171,10 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 		}else if(player.tag == "family")
 		{
 			wasctrl = player.GetComponent<triceratopsFamilyCtrl>();
+			wsctrl = player.GetComponent<wifeAndSonCtrl>();
 			// Stops attacking a family creature once it is dead or asleep and goes back to the
 			// start point.
-			if(wasctrl.hp>0 && !wasctrl.sleeping)
+			if(wsctrl != null ? wsctrl.hp>0 && !wsctrl.sleeping : wasctrl.hp>0 && !wasctrl.sleeping)
 			{
 				idzZaGraczemCo = idzZaGraczem();
 				StartCoroutine(idzZaGraczemCo);
@@ -230,8 +233,6 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 		aSource.PlayOneShot(aSource.clip);
 		StopCoroutine(idzZaGraczemCo);
 		int atk = amount;
-		// As in the networked version, the bar shows hp from before this hit.
-		pasek.localScale = new Vector3(hp/100f,1,1);
 		if(mojeZachowanie == enemyCtrlSingle.zachowanie.tchorzliwy)
 		{
 			nma.SetDestination(new Vector3(transform.position.x+Random.Range(-100f,100f),transform.position.y,transform.position.z+Random.Range(-20f,20f)));
@@ -243,6 +244,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 		// Here hp is reduced before the death check, so the enemy dies on the hit that brings it
 		// to 0 or below.
 		hp-=atk;
+		pasek.localScale = new Vector3(hp/100f,1,1);
 		if(hp<=0)
 		{
 			// Every fifth kill, counted across sessions in PlayerPrefs, resets the counter and
@@ -271,14 +273,11 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 			StartCoroutine("respawn");
 			int exp = Random.Range(5,15);
 			PlayerPrefs.SetInt("expGained",PlayerPrefs.GetInt("expGained")+exp);
-			// The threshold is checked before adding this kill's exp, so the level goes up on the
-			// first kill after reaching 100, and that kill's exp is dropped.
+			PlayerPrefs.SetInt("exp",PlayerPrefs.GetInt("exp")+exp);
 			if(PlayerPrefs.GetInt("exp")>=100)
 			{
 				PlayerPrefs.SetInt("lvlOfPlayer",PlayerPrefs.GetInt("lvlOfPlayer")+1);
 				PlayerPrefs.SetInt("exp",0);
-			}else{
-				PlayerPrefs.SetInt("exp",PlayerPrefs.GetInt("exp")+exp);
 			}
 			PlayerPrefs.SetInt("killedEnemies",PlayerPrefs.GetInt("killedEnemies")+1);
 			// Start is called again so the level, exp and coin display reads the new values.

@@ -47,6 +47,7 @@ public class instalujDane : MonoBehaviour {
     public Transform tabelaItemow2; 
     public Transform tabelaItemow3;
     public Transform tabelaItemowDolna; 
+    public GameObject obrotItemu;
     private GameObject[] zaladowaneItemy;
 
     private void Start()
@@ -72,6 +73,9 @@ public class instalujDane : MonoBehaviour {
         globalData.dane.tabelaItemow = tabelaItemow1;
         globalData.dane.tabelaItemow2 = tabelaItemow2;
         globalData.dane.tabelaItemowDolna = tabelaItemowDolna;
+        globalData.dane.obrotItemu = obrotItemu;
+        globalData.dane.funkcjaPoziomow = new globalData.poziomy();
+        globalData.dane.liczbaPunktow = 0;
 
         // The MCSkins limit is stored as the zombie limit.
         globalData.dane.maxIloscZombie = maxIloscMCSkins;

@@ -224,10 +224,10 @@ public class instalujDaneMulti : MonoBehaviour
         // players.
         nazwaWybranejBroni = bron;		//ważne
 
-        // The bare hand shows no ammo and returns before the weapon lookup, so the ammo counter
-        // keeps the last weapon's text.
+        // The bare hand shows an infinity sign and returns before the weapon lookup.
         if (bron == "dlon")
         {
+            ammoCount.text = "∞";
             return;
         }
         else if (bron == "pistolet")

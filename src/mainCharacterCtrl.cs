@@ -53,6 +53,7 @@ public class mainCharacterCtrl : MonoBehaviour
         // Waits because instalujDane may not exist yet when this Start runs.
         yield return new WaitUntil(() => instalujDane.getInstance != null);
         instalujDane.getInstance.animatorGlownejPostaci = pokemons[PlayerPrefs.GetInt("pokemon", 0)].GetComponent<Animator>();
+        globalData.dane.animatorGlownejPostaci = instalujDane.getInstance.animatorGlownejPostaci;
         bronie.SetParent(pokemons[PlayerPrefs.GetInt("pokemon", 0)].GetComponent<weaponsPokemon>().w);
         switch (PlayerPrefs.GetInt("pokemon", 0))
         {

@@ -583,15 +583,11 @@ public class przeciwnikCtrl : MonoBehaviour {
 			// Setting gjwo false stops Update from chasing or shooting after death.
 			gjwo = false;  //zeby sobie  nie wyob
 			int exp = UnityEngine.Random.Range(5,15);
-			// Experience is added to expGained every kill. The level check below reads exp before
-			// this kill is added: with exp 95 and 10 gained, exp becomes 105. The next kill then
-			// raises the level and resets exp to 0, and that kill's points are not added to exp.
 			PlayerPrefs.SetInt("expGained",PlayerPrefs.GetInt("expGained")+exp);
+			PlayerPrefs.SetInt("exp",PlayerPrefs.GetInt("exp")+exp);
 			if(PlayerPrefs.GetInt("exp") >=100){
 				PlayerPrefs.SetInt("lvlOfPlayer",PlayerPrefs.GetInt("lvlOfPlayer")+1);
 				PlayerPrefs.SetInt("exp",0);
-			}else{
-				PlayerPrefs.SetInt("exp",PlayerPrefs.GetInt("exp")+exp);
 			}
 			
 			PlayerPrefs.SetInt ("killedEnemies", PlayerPrefs.GetInt("killedEnemies")+1);

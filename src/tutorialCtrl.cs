@@ -36,7 +36,7 @@ public class tutorialCtrl : MonoBehaviour
         else
             Destroy(gameObject);
     }
-    public bool[] progressData = new bool[10];
+    public bool[] progressData = new bool[29];
     /// <summary>
     /// Finds the first false entry in progressData, runs that step's action, then stops. It is
     /// started by name so that steps, and outside code, can restart it after a flag is set. Each
@@ -231,8 +231,7 @@ public class tutorialCtrl : MonoBehaviour
                         enemy.GetComponent<NavMeshAgent>().enabled = true;
                         enemy.GetComponent<enemyCtrlSingle>().enabled = true;
                         enemyCtrlSingle ec = enemy.GetComponent<enemyCtrlSingle>();
-                        // The comparison is strict, so an hp of exactly 0 keeps waiting.
-                        yield return new WaitUntil(() => ec.hp < 0);
+                        yield return new WaitUntil(() => ec.hp <= 0);
                         Instantiate(Resources.Load<GameObject>("Tutorial Data/24.CollectEggs"), transform);
                         yield break;
                     case 24:

@@ -1,0 +1,6 @@
+/// <summary>
+/// The dragonfly: flies, attacks and takes damage as jaskiniowiecPterodaktyl does.
+/// </summary>
+public class owadCtrl : jaskiniowiecPterodaktyl
+{
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Drags a table tile. systemDrop.OnDrop reads what OnBeginDrag sets and may move or destroy the
+/// tile before OnEndDrag runs.
+/// </summary>
+public class przeciagnijItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+{
+    private Transform rodzic;
+
+    public void OnBeginDrag(PointerEventData eventData)
+    {
+        rodzic = transform.parent;
+        globalData.dane.przeciaganyObiekt = gameObject;
+        globalData.dane.moznaPrzeciagac = true;
+        // lastParent tells systemDrop that the tile came from the crafting output.
+        if (craftingSystem.getInstance != null)
+        {
+            craftingSystem.getInstance.lastParent = transform.parent == craftingSystem.getInstance.itemOutput;
+        }
+        // The tile stops taking raycasts so that the slot under the pointer gets the drop.
+        GetComponent<CanvasGroup>().blocksRaycasts = false;
+        tworzenieSwiata.getInstance.isDragging = true;
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+        transform.position = eventData.position;
+    }
+
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        // A tile that no slot took is still under its old parent and goes back in place.
+        if (this != null && transform.parent == rodzic)
+        {
+            transform.localPosition = Vector3.zero;
+            GetComponent<CanvasGroup>().blocksRaycasts = true;
+        }
+        tworzenieSwiata.getInstance.changeValue();
+    }
+}
