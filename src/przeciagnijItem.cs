@@ -12,12 +12,14 @@ public class przeciagnijItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
     public void OnBeginDrag(PointerEventData eventData)
     {
         rodzic = transform.parent;
+        // Out of its slot while dragged, so systemDrop does not find the tile itself in the table.
+        transform.SetParent(transform.root);
         globalData.dane.przeciaganyObiekt = gameObject;
         globalData.dane.moznaPrzeciagac = true;
         // lastParent tells systemDrop that the tile came from the crafting output.
         if (craftingSystem.getInstance != null)
         {
-            craftingSystem.getInstance.lastParent = transform.parent == craftingSystem.getInstance.itemOutput;
+            craftingSystem.getInstance.lastParent = rodzic == craftingSystem.getInstance.itemOutput;
         }
         // The tile stops taking raycasts so that the slot under the pointer gets the drop.
         GetComponent<CanvasGroup>().blocksRaycasts = false;
@@ -31,9 +33,10 @@ public class przeciagnijItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        // A tile that no slot took is still under its old parent and goes back in place.
-        if (this != null && transform.parent == rodzic)
+        // A tile that no slot took goes back in place.
+        if (this != null && transform.parent == transform.root)
         {
+            transform.SetParent(rodzic);
             transform.localPosition = Vector3.zero;
             GetComponent<CanvasGroup>().blocksRaycasts = true;
         }
