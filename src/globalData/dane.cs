@@ -81,6 +81,8 @@ namespace globalData
                 gracz.cameraDie.SetActive(true);
                 gracz.UIGry.SetActive(false);
                 gracz.enabled = false;
+                // A disabled script keeps its invokes, so the idle regeneration is stopped too.
+                gracz.CancelInvoke("regenerateLive");
                 hp.text = "0 HP";
                 animatorGlownejPostaci.Play("die_anim");
                 koniecGryAnim.Play("sciemniaObraz");
