@@ -264,7 +264,7 @@ public class Poziom
         woda = O("woda", null, V(15, 0, -15), "water");
         Box(woda, V(10, 1, 10), default, true);
         woda.AddComponent<regenerateFoodOrWater>();
-        ryba = Ryba("ryby", null, V(15, 0.5f, -15)).GetComponent<fishCtrl>();
+        ryba = Ryba("ryby", null, V(15, 1.5f, -15)).GetComponent<fishCtrl>();
         var sk = O("skala", null, V(15, 1, 10));
         sk.layer = 14;
         Box(sk, V(2, 2, 2));
@@ -278,6 +278,8 @@ public class Poziom
         kamienie.Add(Kamien(null, V(0, 0.5f, 4)));
         kamienie.Add(Kamien(null, V(0, 0.5f, 6)));
         deska = Znajdzka("item_deska_klocek", null, V(0, 0.5f, 9));
+        // stones to gather where the tutorial's stones step takes the player
+        for (int i = 0; i < 7; i++) Znajdzka("item_kamien_klocek", null, V(-66 + 2 * i, 0.5f, -460));
         var rest = O("odpoczynek", null, V(-25, 0.5f, 0));
         Box(rest, V(2, 1, 2), default, true);
         odpoczynek = rest.AddComponent<takeArest>();

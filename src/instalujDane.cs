@@ -325,7 +325,8 @@ public class instalujDane : MonoBehaviour {
             ammoImg.sprite = ammoSprite[9];
         } else if(bron == "koktajl"){
             ammoImg.sprite = ammoSprite[10];
-            ammoCount.text = PlayerPrefs.GetInt("ammoKoktajl_m").ToString();
+            // Shows the crafted cocktails, the count its throws spend.
+            ammoCount.text = PlayerPrefs.GetInt("2,2,2,1,0,0_count").ToString();
         } else if(bron == "katana"){
             ammoCount.text = "∞";
             ammoImg.sprite = ammoSprite[11];

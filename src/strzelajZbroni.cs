@@ -274,7 +274,8 @@ public class strzelajZbroni: MonoBehaviour {
 
 	//ustawienie obiektu na pozycji i nadanie sily
 	private void rzutObiektu(){
-
+		// Cleared first, so that a throw with nothing to throw launches nothing below.
+		utworzonaBron=null;
 		if(globalData.dane.nazwaAktualnejBroni=="noz"){
 			if (PlayerPrefs.GetInt ("ammoNoz_m") > 0) {
 				utworzonaBron=Instantiate(obiektyDoRzucania[0],pktUtworzeniaBroni.position,Quaternion.identity);
@@ -351,8 +352,10 @@ public class strzelajZbroni: MonoBehaviour {
 		// Shared launch for grenade, C4 and the two arrow types with a 1000 force along the spawn
 		// point's forward. Knife and arrows already got their own force, so this adds to it. The
 		// bazooka returns earlier and never reaches this.
+		if(utworzonaBron!=null){
 		RButworzonejBroni=utworzonaBron.GetComponent<Rigidbody>();
 		RButworzonejBroni.AddForce(pktUtworzeniaBroni.transform.TransformDirection(Vector3.forward)*1000f);	
+		}
 		przestanStrzelac();
 	}//end method
 

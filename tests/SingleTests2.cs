@@ -276,9 +276,8 @@ public class SingleTests2
         Assert.InRange(Glod.foodAmountSon, 99f, 100f);
     }
 
-    // Fault: dane.hpGracza ends the game but leaves mainCharacterCtrl's idle regeneration
-    // (InvokeRepeating "regenerateLive", which goes on while the script is disabled) running, so a
-    // player who dies standing still counts back up from "0 HP" until the level reloads.
+    // Death must stop mainCharacterCtrl's idle regeneration (an invoke goes on while the script is
+    // disabled), so a player who dies standing still stays at "0 HP" until the level reloads.
     [Fact]
     public void Dying_while_standing_still_stays_at_0_HP_until_the_reload()
     {

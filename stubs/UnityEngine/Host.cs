@@ -272,7 +272,7 @@ namespace UnityEngine
         internal static void Wake(GameObject g)
         {
             if (!InScene(g) || !g.activeInHierarchy) return;
-            foreach (var c in g.components.ToList()) WakeComponent(c);
+            foreach (var c in g.components.ToList()) if (c is Behaviour b && !b.awoken) WakeComponent(c);
             foreach (var child in g.transform.children.ToList()) Wake(child.gameObject);
         }
 
