@@ -88,7 +88,7 @@ public class Poziom
         var kwiat = Prefab("kwiatek", () => Kwiatek(null, default, false));
 
         teren = O("teren", null, default, "Grass");
-        Box(teren, V(2000, 1, 2000), V(0, -0.5f, 0));
+        Box(teren, V(2000, 2, 2000), V(0, -1, 0));
         var trawa = teren.AddComponent<MeshRenderer>();
         swiat = O("swiat");
 
@@ -265,7 +265,7 @@ public class Poziom
         Box(woda, V(10, 1, 10), default, true);
         woda.AddComponent<regenerateFoodOrWater>();
         ryba = Ryba("ryby", null, V(15, 1.5f, -15)).GetComponent<fishCtrl>();
-        var sk = O("skala", null, V(15, 1, 10));
+        var sk = O("skala", null, V(15, 1.5f, 10));
         sk.layer = 14;
         Box(sk, V(2, 2, 2));
         sk.AddComponent<MeshRenderer>();
@@ -304,8 +304,9 @@ public class Poziom
         zona = Czlonek("wife", V(-18, 0, -14), punkty, lozko, ogrod, kwiat, kosci);
         syn = Czlonek("son", V(-14, 0, -14), punkty, lozko, ogrod, kwiat, kosci);
 
-        // the pet: the last child is the hungry sign; a kinematic body so that fruit triggers it
-        var pp = O("triceratops", null, V(25, 0, -25), "family");
+        // the pet, by the sleeping place and the water its code walks to: the last child is the
+        // hungry sign; a kinematic body so that fruit triggers it
+        var pp = O("triceratops", null, V(30, 0, -550), "family");
         pp.AddComponent<NavMeshAgent>();
         Kula(pp, 5);
         pp.AddComponent<Rigidbody>().isKinematic = true;
@@ -315,7 +316,7 @@ public class Poziom
         var php = O("hp", O("pasek", model.transform, V(0, 3, 0)).transform).AddComponent<Image>();
         O("glodny", pp.transform, V(0, 4, 0)).SetActive(false);
         pupil = pp.AddComponent<triceratopsFamilyCtrl>();
-        pupil.powieki = powieki; pupil.water = woda.transform; pupil.myHpImg = php;
+        pupil.powieki = powieki; pupil.water = O("wodopoj", null, V(29, 0, -572)).transform; pupil.myHpImg = php;
 
         // the dinosaurs, sent now and then at the wife or the son
         var dz = O("dinozaury");
@@ -487,6 +488,7 @@ public class Poziom
         var cialo = O("fish", r.transform);
         Box(cialo, V(0.5f, 0.5f, 1));
         cialo.AddComponent<MeshRenderer>();
+        cialo.AddComponent<AudioSource>();
         r.AddComponent<fishCtrl>();
         return r;
     }

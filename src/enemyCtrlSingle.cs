@@ -325,7 +325,8 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 
 		transform.GetChild((int)mojaPostac).GetComponent<BoxCollider>().enabled = false;
 		yield return new WaitForSeconds(120);
-		GameObject enemy = Instantiate(mainCharacterCtrl.getInstance.enemy[Random.Range(0,mainCharacterCtrl.getInstance.enemy.Length)], initPos, Quaternion.identity);
+		// Under the same parent, so that attackFamilyCtrl still finds it among its children.
+		GameObject enemy = Instantiate(mainCharacterCtrl.getInstance.enemy[Random.Range(0,mainCharacterCtrl.getInstance.enemy.Length)], initPos, Quaternion.identity, transform.parent);
 		Destroy(this.gameObject);
 	}
 

@@ -179,7 +179,8 @@ public class przeciwnikCtrl : MonoBehaviour {
 	
 	}
 	private void OnTriggerEnter(Collider coll){ //KIEDY GRACZ WESZEDZ DO KOLIDERA TO WLACZ MU GJWO 
-		if(coll.tag == "Player"){
+		// A neutral enemy stays calm until the player hits it (dostalZBroni).
+		if(coll.tag == "Player" && mojeZachownie != zachowniePrzeciwnika.Neutralny){
 			
 			gjwo = true; //OD TERAZ GRACZ MA NA ENEMY GAJDA 
 			if(mojeZachownie == zachowniePrzeciwnika.BiegneDoGracza || mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelam){ //DOROB MU JESZCZE 
