@@ -245,9 +245,10 @@ namespace UnityEngine
             return all;
         }
 
-        internal static HashSet<GameObject> ActiveSet(GameObject g)
+        // The active objects of a hierarchy, in hierarchy order.
+        internal static List<GameObject> ActiveSet(GameObject g)
         {
-            var set = new HashSet<GameObject>();
+            var set = new List<GameObject>();
             void Walk(Transform t) { if (t.gameObject.activeInHierarchy) set.Add(t.gameObject); foreach (var c in t.children) Walk(c); }
             Walk(g.transform);
             return set;
@@ -255,7 +256,7 @@ namespace UnityEngine
 
         // Sends OnEnable (after Awake, the first time) or OnDisable to what changed activity, and ends
         // the coroutines of objects that went inactive.
-        internal static void ActivationChanged(GameObject g, HashSet<GameObject> before)
+        internal static void ActivationChanged(GameObject g, List<GameObject> before)
         {
             if (building > 0 || !InScene(g)) return;
             var after = ActiveSet(g);

@@ -161,9 +161,10 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        // Kept in the order the pairs were found, so that messages go out in the same order each run.
+        static List<(Collider, Collider)> touching = new List<(Collider, Collider)>();
 
-        internal static void Reset() => touching = new HashSet<(Collider, Collider)>();
+        internal static void Reset() => touching = new List<(Collider, Collider)>();
 
         static List<Collider> LiveColliders() => Object.FindObjectsOfType<Collider>().Where(c => c.Live).ToList();
 
@@ -199,7 +200,7 @@ namespace UnityEngine
         {
             foreach (var body in Object.FindObjectsOfType<Rigidbody>()) body.Step(dt);
             var live = LiveColliders();
-            var now = new HashSet<(Collider, Collider)>();
+            var now = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
@@ -207,8 +208,10 @@ namespace UnityEngine
                     if (!(a.isTrigger || b.isTrigger) || !(Moves(a) || Moves(b)) || a.gameObject == b.gameObject) continue;
                     if (Overlap(a, b)) now.Add((a, b));
                 }
-            foreach (var p in now) Message(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
-            foreach (var p in touching.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live)) Message(p, "OnTriggerExit");
+            var was = new HashSet<(Collider, Collider)>(touching);
+            var still = new HashSet<(Collider, Collider)>(now);
+            foreach (var p in now) Message(p, was.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+            foreach (var p in touching.Where(p => !still.Contains(p) && p.Item1.Live && p.Item2.Live)) Message(p, "OnTriggerExit");
             touching = now;
         }
 
