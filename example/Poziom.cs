@@ -75,6 +75,19 @@ public class Poziom
         return Ostatni = p;
     }
 
+    /// <summary>The game started on a fresh host with the given saved values: the level registered
+    /// as scenes 0 and 1 (where the tutorial's end goes) and scene 0 loaded.</summary>
+    public static Poziom Uruchom(params (string klucz, int wartosc)[] zapisane)
+    {
+        Host.Reset();
+        foreach (var (k, v) in zapisane) PlayerPrefs.SetInt(k, v);
+        Zasoby();
+        Host.RegisterScene(0, "poziom", () => Zbuduj());
+        Host.RegisterScene(1, "poziom 1", () => Zbuduj());
+        Host.LoadScene(0);
+        return Ostatni;
+    }
+
     void Buduj(bool zTutorialem)
     {
         mieso = Prefab("Meat", Mieso);

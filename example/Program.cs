@@ -12,13 +12,7 @@ static class Program
 
     static void Main()
     {
-        Host.Reset();
-        PlayerPrefs.SetInt("tutorial", 1);   // the tutorial is done: it removes itself and dinosaurs bite
-        Poziom.Zasoby();
-        Host.RegisterScene(0, "poziom", () => Poziom.Zbuduj());
-        Host.RegisterScene(1, "poziom 1", () => Poziom.Zbuduj());
-        Host.LoadScene(0);
-        p = Poziom.Ostatni;
+        p = Poziom.Uruchom(("tutorial", 1));   // the tutorial is done: it removes itself and dinosaurs bite
         Graj(1);
 
         Krok("picks the knife and walks over two stones");

@@ -15,13 +15,7 @@ public class SingleTests1
     // Launches the level with the saved data a player would have ("tutorial" done).
     void Graj(params (string k, int v)[] prefs)
     {
-        Host.Reset();
-        PlayerPrefs.SetInt("tutorial", 1);
-        foreach (var (k, v) in prefs) PlayerPrefs.SetInt(k, v);
-        Poziom.Zasoby();
-        Host.RegisterScene(0, "poziom", () => Poziom.Zbuduj());
-        Host.LoadScene(0);
-        p = Poziom.Ostatni;
+        p = Poziom.Uruchom(prefs.Prepend(("tutorial", 1)).ToArray());
         Host.Run(0.1f);
     }
 

@@ -17,13 +17,7 @@ public class SingleTests2
     // A player past the tutorial starts the level with what he has saved.
     void Start(params (string key, int value)[] prefs)
     {
-        Host.Reset();
-        PlayerPrefs.SetInt("tutorial", 1);
-        foreach (var (k, v) in prefs) PlayerPrefs.SetInt(k, v);
-        Poziom.Zasoby();
-        Host.RegisterScene(0, "poziom", () => Poziom.Zbuduj());
-        Host.LoadScene(0);
-        p = Poziom.Ostatni;
+        p = Poziom.Uruchom(prefs.Prepend(("tutorial", 1)).ToArray());
         Host.Run(0.1f);
     }
 
