@@ -99,7 +99,7 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 
-        float Focal => Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
+        float Focal => Screen.height / 2f / (float)System.Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
         public Ray ScreenPointToRay(Vector3 pos) =>
             new Ray(transform.position, transform.rotation * new Vector3(pos.x - Screen.width / 2f, pos.y - Screen.height / 2f, Focal));
         public Vector3 WorldToScreenPoint(Vector3 p)
