@@ -189,7 +189,11 @@ public class Poziom
         var tc = O("tabela_crafting", cr.transform);
         for (int i = 0; i < 6; i++) O("null", O("slot" + i, tc.transform).transform).AddComponent<systemDrop>();
         wynikCraftingu = O("wynik", cr.transform).transform;
-        stworz = Przycisk("stworz", cr.transform, null);
+        // the create button's recipe panel: child 0 holds slots whose child 0 names an ingredient
+        var przepis = O("przepis", cr.transform);
+        var skladniki = O("skladniki", przepis.transform);
+        foreach (var n in new[] { "1", "1", "1", "1", "0", "0" }) O(n, O("slot", skladniki.transform).transform);
+        stworz = Przycisk("stworz", przepis.transform, null);
         stworz.gameObject.AddComponent<createItemNow>();
         crafting = cr.AddComponent<craftingSystem>();
         crafting.itemOutput = wynikCraftingu;

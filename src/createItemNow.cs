@@ -26,12 +26,10 @@ public class createItemNow : MonoBehaviour
         items = new string[slots.childCount];
         for (int i = 0; i < slots.childCount; i++)
         {
-            // The item sits in the slot's holder with its code one level below, as craftingSystem
-            // reads it; an empty holder counts as empty.
-            Transform holder = slots.GetChild(i).GetChild(0);
-            if (holder.childCount > 0 && holder.GetChild(0).childCount > 0)
+            // A slot whose child is named "null" counts as empty.
+            if (slots.GetChild(i).GetChild(0).name != "null")
             {
-                items[i] = holder.GetChild(0).GetChild(0).name;
+                items[i] = slots.GetChild(i).GetChild(0).name;
             }
         }
 

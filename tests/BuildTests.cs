@@ -189,12 +189,15 @@ public class BuildTests
         p.crafting.clearAllSlots(); Host.Frame();
         Assert.All(Sloty, s => Assert.Equal(0, s.childCount));
 
-        // createItemNow spends the stock for what lies in the slots and adds the item
-        Wloz("000011");
-        Assert.Equal(5, Stan("item_deska_klocek")); Assert.Equal(2, Stan("item_kamien_klocek"));
+        // create spends its recipe panel's 2 planks and 4 stones once and adds the item; with too few, nothing
+        PlayerPrefs.SetInt("item_kamien_klocek_count", 3);
+        int deski = Stan("item_deska_klocek");
         Klik(p.stworz); Host.Run(0.2f);
-        Assert.Equal(1, Stan("item_deska_klocek")); Assert.False(PlayerPrefs.HasKey("item_kamien_klocek_count"));
-        Assert.Equal(1, Stan("0,0,0,0,1,1")); Assert.NotNull(Kafel("0,0,0,0,1,1"));
+        Assert.Equal((deski, 3, 0), (Stan("item_deska_klocek"), Stan("item_kamien_klocek"), Stan("1,1,1,1,0,0")));
+        PlayerPrefs.SetInt("item_kamien_klocek_count", 4);
+        Klik(p.stworz); Host.Run(0.2f);
+        Assert.Equal((deski - 2, 1), (Stan("item_deska_klocek"), Stan("1,1,1,1,0,0")));
+        Assert.False(PlayerPrefs.HasKey("item_kamien_klocek_count")); Assert.NotNull(Kafel("1,1,1,1,0,0"));
     }
 
     // Waits for a prompt of the tutorial, lets it fade in and taps it away.
