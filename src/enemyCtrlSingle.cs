@@ -205,6 +205,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 				}
 				player = coll.transform;
 				StopCoroutine(reachPosCo);
+				StopCoroutine(idzZaGraczemCo);
 				idzZaGraczemCo = idzZaGraczem();
 				StartCoroutine(idzZaGraczemCo);
 				anim.Play("run");

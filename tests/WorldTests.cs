@@ -186,7 +186,7 @@ public class WorldTests
 	[Fact]
 	public void J16_dinosaur_nests_wanders_bites_flashes_dies_with_rewards_respawns_and_hatches()
 	{
-		var p = Graj(("firstRun", 1), ("exp", 95), ("lvlOfPlayer", 2), ("goldenEgg", 4), ("item_jajo_klocek_count", 3));
+		var p = Graj(("firstRun", 1), ("exp", 95), ("lvlOfPlayer", 2), ("goldenEgg", 4), ("item_jajo_klocek_count", 3), ("ammoPistolet_m", 1));
 		var (d, gniazdo) = (p.dinozaur, Znajdz("gniazdo(Clone)"));
 		var dom = gniazdo.transform.position;
 		Assert.True(Dist(dom, d.transform.position) < 0.5f);
@@ -217,11 +217,20 @@ public class WorldTests
 		Assert.False(cialo.gameObject.activeSelf);
 		Idz(p, () => dom + new Vector3(0, 0, -20), 1);
 		Assert.False(gniazdo.transform.GetChild(0).gameObject.activeSelf);
-		// 120 s later a new dinosaur stands at its place
+		// 120 s later a new dinosaur stands at its place; the dead one is not sent at the family
 		R(smierc + 121.5f - Time.time, 0.1f);
 		Assert.False(d == null);
+		Assert.Equal((100, 100), (p.zona.hp, p.syn.hp));
 		T(() => d == null, 1);
-		Assert.True(Dist(O.FindObjectOfType<enemyCtrlSingle>().transform.position, dom) < 1);
+		d = O.FindObjectOfType<enemyCtrlSingle>();
+		Assert.True(Dist(d.transform.position, dom) < 1);
+		// shot from afar it runs at the player and bites once a swing, not twice
+		Pistolet(p, d.transform.position);
+		Assert.True(d.hp < 100 && Trafienie(30) > 0);
+		var ugryzienia = new List<int>();
+		for (float koniec = Time.time + 3; Time.time < koniec;) ugryzienia.Add(Trafienie(koniec - Time.time));
+		Assert.InRange(ugryzienia.Count(u => u > 0), 4, 6);
+		Assert.All(ugryzienia, u => Assert.InRange(u, 0, 5));
 
 		// three eggs put down: 40 s later dinosaurs hatch (one in five fails)
 		Host.Errors.Clear();
