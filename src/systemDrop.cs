@@ -202,6 +202,7 @@ public class systemDrop : MonoBehaviour, IDropHandler {
                 PlayerPrefs.SetInt(globalData.dane.przeciaganyObiekt.tag + "_count", 1);
                 GameObject proxy;
                 proxy = Instantiate(Resources.Load("szescianyDoTabeli/" + globalData.dane.przeciaganyObiekt.tag), Vector3.zero, Quaternion.identity) as GameObject;
+                proxy.transform.name = proxy.transform.name.Remove(proxy.transform.name.Length - 7, 7);
                 
                 if (globalData.dane.przeciaganyObiekt.tag.Contains("klocek"))
                 {
@@ -224,6 +225,7 @@ public class systemDrop : MonoBehaviour, IDropHandler {
                 PlayerPrefs.SetInt(globalData.dane.przeciaganyObiekt.name + "_count", 1);
                 GameObject proxy;
                 proxy = Instantiate(Resources.Load("items/" + globalData.dane.przeciaganyObiekt.name), Vector3.zero, Quaternion.identity) as GameObject;
+                proxy.transform.name = proxy.transform.name.Remove(proxy.transform.name.Length - 7, 7);
                 for (int i = 0; i < globalData.dane.tabelaItemow2.childCount; i++)
                 {
                     if (globalData.dane.tabelaItemow2.GetChild(i).GetChild(0).childCount == 0)

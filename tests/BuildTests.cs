@@ -174,6 +174,14 @@ public class BuildTests
         Assert.Equal(1, Stan("1,1,1,1,1")); Assert.NotNull(Kafel("1,1,1,1,1"));
         Assert.All(Sloty, s => Assert.Equal(0, s.childCount));
         Assert.Equal(0, p.wynikCraftingu.childCount); Assert.Equal(1, Stan("item_kamien_klocek"));
+        // the last stone spent in a slot and dragged back to the page comes as a tile of its own name:
+        // in the bar it is the knife
+        Wloz("1"); Host.Run(0.2f);
+        Assert.Null(Kafel("item_kamien_klocek"));
+        Drag(Sloty[0].GetChild(0), H(p.strona_2)[15]); Host.Frame();
+        Drag("item_kamien_klocek", H(p.wszystkieItemy)[1]);
+        Wybierz(1);
+        Assert.Equal(new[] { "noz" }, p.bronie.Cast<Transform>().Where(b => b.gameObject.activeSelf).Select(b => b.name));
         Assert.Empty(Host.Errors);
     }
 
