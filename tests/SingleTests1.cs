@@ -146,6 +146,11 @@ public class SingleTests1
         p.kup.onClick.Invoke();
         Assert.Equal(900, PlayerPrefs.GetInt("monety"));
         Assert.Equal("x900", p.monety.text);
+        // the cocktail's rounds are its crafted count, the count it shows and throws
+        p.gra.sprawdzCzyGraczMaWystarczajacoDuzoMonet(35);
+        p.gra.amunicjeDoJakiejBroniChceKupic("koktajl");
+        p.kup.onClick.Invoke();
+        Assert.Equal(("x865", "100", 100), (p.monety.text, p.amunicja.text, PlayerPrefs.GetInt("2,2,2,1,0,0_count")));
     }
 
     [Fact]

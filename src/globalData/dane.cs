@@ -173,7 +173,7 @@ namespace globalData
             }
             else if (nazwaNabojuDoKupna == "koktajl")
             {
-                PlayerPrefs.SetInt("ammoKoktajl_m", 100);
+                PlayerPrefs.SetInt("2,2,2,1,0,0_count", 100);
             }
             else if (nazwaNabojuDoKupna == "c4")
             {
