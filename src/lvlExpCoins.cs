@@ -15,6 +15,6 @@ public class lvlExpCoins : MonoBehaviour
         getInstance = this;
         lvl.text = "LVL " + PlayerPrefs.GetInt("lvlOfPlayer");
         exp.text = "EXP " + PlayerPrefs.GetInt("exp");
-        coins.text = "x" + PlayerPrefs.GetInt("coins");
+        coins.text = "x" + PlayerPrefs.GetInt("monety");
     }
 }

@@ -16,7 +16,7 @@ public class statsEnd : MonoBehaviour {
         txt[0].text = "ENEMIES KILLED: " + k.ToString();
         txt[2].text = "EXP GAINED: " + PlayerPrefs.GetInt("expGained");
         txt[3].text = "COINS EARNED: " + PlayerPrefs.GetInt("coinsEarned");
-        PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins") + k * kwota);
+        PlayerPrefs.SetInt("monety", PlayerPrefs.GetInt("monety") + k * kwota);
 		
 	}
 	

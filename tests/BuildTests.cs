@@ -363,7 +363,7 @@ public class BuildTests
 
         // the match over, the end screen with the title
         Host.ProductName = "Wyspa";
-        foreach (var (k, v) in new[] { ("killedEnemies", 3), ("expGained", 27), ("coinsEarned", 40), ("coins", 100) }) PlayerPrefs.SetInt(k, v);
+        foreach (var (k, v) in new[] { ("killedEnemies", 3), ("expGained", 27), ("coinsEarned", 40), ("monety", 100) }) PlayerPrefs.SetInt(k, v);
         Text[] t = null;
         Host.RegisterScene(3, "stats", () =>
         {
@@ -374,7 +374,7 @@ public class BuildTests
         Host.LoadScene(3); Host.Frame();
         Assert.Equal("Wyspa", t[4].text);
         Assert.Equal(new[] { "ENEMIES KILLED: 3", "EXP GAINED: 27", "COINS EARNED: 40" }, new[] { t[0].text, t[2].text, t[3].text });
-        Assert.Equal(250, PlayerPrefs.GetInt("coins"));
+        Assert.Equal(250, PlayerPrefs.GetInt("monety"));
     }
 
     [Fact]

@@ -93,7 +93,7 @@ public class SingleTests1
         Host.Run(0.1f);
         p.inwentarz.onClick.Invoke();
         Host.Frame();
-        Assert.Equal("x640", p.monety.text);
+        Assert.Equal(("x640", "x640"), (p.monety.text, p.poziomGracza.coins.text));
         Assert.Equal(3, PlayerPrefs.GetInt("ammoPistolet_m"));
         Assert.Equal("2", Txt(Kafel("c_kamien_klocek")).text);
     }
