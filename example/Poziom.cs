@@ -335,6 +335,14 @@ public class Poziom
         pupil = pp.AddComponent<triceratopsFamilyCtrl>();
         pupil.powieki = powieki; pupil.water = O("wodopoj", null, V(29, 0, -572)).transform; pupil.myHpImg = php;
 
+        // the generator: flowers over a 3 x 2 grid of 20-unit cells beside the player's start
+        var gen = O("generator").AddComponent<generator>();
+        gen.objects.Add(kwiat);
+        gen.selectRange = new generator.rangeValues { max = 1 };
+        gen.sizeOfGrid = new generator.gridSize { x = 3, z = 2 };
+        gen.objectsToCreate = 4;
+        gen.randomize = false;
+
         // the dinosaurs, sent now and then at the wife or the son
         var dz = O("dinozaury");
         dinozaur = Dino("dinozaur", dz.transform, V(0, 0, 40)).GetComponent<enemyCtrlSingle>();
@@ -496,11 +504,12 @@ public class Poziom
         return r;
     }
 
-    // The fish: a trigger around it; child 0 "fish" the body that is hit and becomes a pickup.
+    // The fish: a trigger around it, wider than the circle it swims; child 0 "fish" the body that
+    // is hit and becomes a pickup.
     static GameObject Ryba(string n, Transform p, Vector3 pos)
     {
         var r = O(n, p, pos);
-        Kula(r, 6);
+        Kula(r, 14);
         r.AddComponent<AudioSource>();
         var cialo = O("fish", r.transform);
         Box(cialo, V(0.5f, 0.5f, 1));

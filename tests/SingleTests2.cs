@@ -174,6 +174,7 @@ public class SingleTests2
     public void J12_meters_drain_warn_and_an_empty_one_ends_the_game()
     {
         Start();
+        Object.Destroy(p.dinozaury.gameObject);   // the meters alone: no dinosaur bites meanwhile
         var teksty = p.glod.transform;
         Host.Run(20, 0.1f);
         Assert.InRange(Glod.foodAmount, 90f, 97.6f);

@@ -155,7 +155,9 @@ public class WorldTests
 		var tu = t.transform.position;
 		R(2);
 		Assert.True(Dist(tu, t.transform.position) < 0.01f);
-		// a fruit put beside it but eaten by the player: it stays hungry and as big
+		// a fruit put beside it (the player stepped back to see the ground there) but eaten by the
+		// player: it stays hungry and as big
+		Idz(p, () => Obok(p, t, 10), 0.5f);
 		var owoc = Postaw(p, "c_kolor_czerwony_klocek", Obok(p, t, 3), 0);
 		Assert.Contains("owoc", owoc.name);
 		R(3);
@@ -193,8 +195,7 @@ public class WorldTests
 		R(3);
 		Assert.True(Dist(dom, d.transform.position) > 5);
 		// at its nest the player sees its egg; the dinosaur comes and bites, 3-5 HP a bite
-		Idz(p, () => dom, 1);
-		Assert.True(gniazdo.transform.GetChild(0).gameObject.activeSelf);
+		Assert.True(Idz(p, () => dom, 1, 30, 0.02f, () => gniazdo.transform.GetChild(0).gameObject.activeSelf));
 		for (int i = 0; i < 3; i++) Assert.InRange(Trafienie(30), 3, 5);
 		// an axe blow: red, a shorter bar; blows till it falls, and on at the body in vain
 		var cialo = d.transform.GetChild(0);
@@ -282,7 +283,7 @@ public class WorldTests
 	[Fact]
 	public void J17_spawned_enemies_act_by_behaviour_hurt_the_player_and_die_for_points()
 	{
-		var p = Graj();
+		var p = Graj(x => O.Destroy(x.dinozaury.gameObject));   // the spawned ones alone, no dinosaur about
 		// the spawn point fills to its limit of two, one every 10 s
 		R(9.9f);
 		Assert.Empty(Wrogowie());
@@ -383,12 +384,12 @@ public class WorldTests
 		var (f, cialo, start) = (p.ryba, p.ryba.transform.GetChild(0), p.ryba.transform.position);
 		Assert.False(cialo.gameObject.activeSelf);
 		// near it, it shows and swims round
-		Idz(p, () => start, 3);
+		Idz(p, () => start, 1);
 		R(0.5f);
 		Assert.True(cialo.gameObject.activeSelf);
 		var tor = new List<Vector3>();
 		Host.RunUntil(() => { tor.Add(f.transform.position); return false; }, 3);
-		Assert.True(Dist(tor[0], tor.Last()) > 2 && tor.Max(x => Dist(x, start)) < 13);
+		Assert.True(tor.Max(x => Dist(x, tor[0])) > 2 && tor.Max(x => Dist(x, start)) < 13);
 		// a saw blow (25): red; four and it rolls over into a fish pickup
 		Strzal(p, "pila");
 		Assert.True(Bij(p, () => cialo.position, () => f.hp < 100, 3));
@@ -400,7 +401,7 @@ public class WorldTests
 		Assert.InRange(Vector3.Angle(Vector3.up, f.transform.up), 175, 180);
 		Assert.True(cialo.tag == "fish_klocek" && cialo.GetComponent<BoxCollider>().isTrigger && cialo.GetComponent<zbierzItem>());
 		// left uncollected it hides, no pickup; back, it swims again whole
-		Idz(p, () => start + new Vector3(20, 0, 0), 1);
+		Idz(p, () => start + new Vector3(30, 0, 0), 1);
 		Assert.False(cialo.gameObject.activeSelf || cialo.GetComponent<zbierzItem>());
 		Idz(p, () => start, 3);
 		R(0.5f);
@@ -447,17 +448,9 @@ public class WorldTests
 	[Fact]
 	public void J21_seedling_grows_a_felled_split_plant_drops_planks_and_regrows_generator_fills_free_cells()
 	{
-		// a generator for a 3 x 2 grid of 20-unit cells; a block the player built on one
-		var p = Graj(x => Host.Build(() =>
-		{
-			O.Instantiate(Resources.Load<GameObject>("szesciany/c_kamien_klocek"), new Vector3(0, 1.25f, 20), Quaternion.identity);
-			var g = new GameObject("generator").AddComponent<generator>();
-			g.objects.Add(Resources.Load<GameObject>("prefabs/kwiatek"));
-			g.selectRange = new generator.rangeValues { max = 1 };
-			g.sizeOfGrid = new generator.gridSize { x = 3, z = 2 };
-			g.objectsToCreate = 4;
-			g.randomize = false;
-		}), ("firstRun", 1), ("c_nasiona_klocek_count", 1));
+		// the level's generator (a 3 x 2 grid of 20-unit cells); a block the player built on one
+		var p = Graj(x => Host.Build(() => O.Instantiate(Resources.Load<GameObject>("szesciany/c_kamien_klocek"), new Vector3(0, 1.25f, 20), Quaternion.identity)),
+			("firstRun", 1), ("c_nasiona_klocek_count", 1));
 		var kwiaty = O.FindObjectsOfType<Transform>().Where(t => t.name == "kwiatek(Clone)").Select(t => t.position).OrderBy(v => v.x).ThenBy(v => v.z).ToList();
 
 		// at the tree its split plant shows; axe blows fell it: it drops its planks
