@@ -377,7 +377,7 @@ public class Poziom
         foreach (var k in kafle) Host.Register("szescianyDoTabeli/" + k, Kafel(k, true));
         foreach (var r in new[] { "1,1,1,1,1", "0,0,0,0,1,1", "1,1,1,1,0,0", "0,0,0,0,0,0", "2,2,2,1,0,0" })
             Host.Register("items/" + r, Kafel(r, false));
-        foreach (var b in Bloki)
+        foreach (var b in Bloki.Concat(Kolory.Select(k => "c_kolor_" + k + "_klocek")))
         {
             Host.Register("szesciany/" + b, Blok(b));
             Host.Register("szescianyDoZebrania/" + b, Znajdzka(b, null, default, true));

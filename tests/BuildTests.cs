@@ -69,7 +69,7 @@ public class BuildTests
     public void J22_building_places_turns_removes_and_plants_blocks()
     {
         var nazwy = new[] { "c_kamien_klocek", "c_drewno_klocek", "c_stol_obrot", "c_kolor_czerwony_klocek", "item_jajo_klocek", "fish_klocek" };
-        Graj(nazwy.Select((n, i) => (n, new[] { 5, 3, 2, 1, 1, 1 }[i])).ToArray());
+        Graj(nazwy.Select((n, i) => (n, new[] { 5, 3, 2, 2, 1, 1 }[i])).ToArray());
         Klik(p.inwentarz);
         for (int i = 0; i < 6; i++) Drag(nazwy[i], H(p.wszystkieItemy)[i]);
         Klik(p.inwentarz);
@@ -92,6 +92,10 @@ public class BuildTests
         var obok = Ostatni();
         Blisko(kamien.position - Vector3.forward * 2.5f, obok.position);
         Assert.Equal(3, Stan("c_kamien_klocek"));
+        // a colour block against a block goes beside it as a block
+        Wybierz(3); Tap(obok.position - Vector3.right * 1.25f);
+        Assert.Equal("c_kolor_czerwony_klocek(Clone)", Ostatni().name);
+        Blisko(obok.position - Vector3.right * 2.5f, Ostatni().position);
 
         // the table opens the rotation panel; taps wait for it; it is spent on confirm
         Wybierz(2); Tap(new Vector3(-3, 0, 6));
