@@ -8,6 +8,8 @@ public static class PhotonNetwork
 {
     static readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     static int lastViewId;
+    const float sendInterval = 0.1f;   // the service's default send rate: 10 a second
+    static float nextSend;
 
     public static PhotonPlayer player { get; private set; }
     public static Room room { get; private set; }
@@ -21,6 +23,7 @@ public static class PhotonNetwork
     {
         players.Clear();
         lastViewId = 0;
+        nextSend = 0;
         room = new Room();
         player = new PhotonPlayer(1);
     }
@@ -58,6 +61,21 @@ public static class PhotonNetwork
         if (view.ownerId != 0 && view.ownerId != player.ID) { Debug.LogError("Photon: cannot Destroy " + targetGo.name + ": it is owned by " + view.owner); return; }
         Debug.Log("Photon: Destroy " + targetGo.name);
         UnityEngine.Object.Destroy(targetGo);
+    }
+
+    // The service's part of a frame: at the send rate, each view this client owns writes its state.
+    internal static void RunViewUpdate()
+    {
+        if (Time.time + 1e-4f < nextSend) return;
+        nextSend = Time.time + sendInterval;
+        foreach (PhotonView view in UnityEngine.Object.FindObjectsOfType<PhotonView>())
+            if (view.isMine) view.Serialize(new PhotonStream(true, null));
+    }
+
+    internal static void Deliver(PhotonView view, object[] data)
+    {
+        if (view.isMine) { Debug.LogError("Photon: " + view + " is this client's own: nothing is delivered to it"); return; }
+        view.Serialize(new PhotonStream(false, data));
     }
 
     internal static void DeliverOwnershipRequest(PhotonView view, PhotonPlayer requester)

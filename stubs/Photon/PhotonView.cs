@@ -1,4 +1,4 @@
-// plain stand-in for Photon's PhotonView: ownership and RPCs for one process with one local player
+// plain stand-in for Photon's PhotonView: ownership, RPCs and serialization for one process with one local player
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,6 +9,8 @@ public class PhotonView : Photon.MonoBehaviour
 {
     public int viewID;
     public int ownerId;
+    /// <summary>What this client's last serialization of the view wrote (for the host to see).</summary>
+    public object[] lastWritten { get; private set; }
 
     public PhotonPlayer owner { get { return PhotonNetwork.Find(ownerId); } }
     public bool isMine { get { return ownerId == 0 || ownerId == PhotonNetwork.player.ID; } }
@@ -58,6 +60,15 @@ public class PhotonView : Photon.MonoBehaviour
             try { calls[i].Value.Invoke(calls[i].Key, callArgs[i]); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
+    }
+
+    // The view's components with OnPhotonSerializeView write to or read from the stream.
+    internal void Serialize(PhotonStream stream)
+    {
+        var info = new PhotonMessageInfo(stream.isWriting ? PhotonNetwork.player : owner, this);
+        var observers = Array.FindAll(GetComponents<UnityEngine.MonoBehaviour>(), mb => Host.FindMethod(mb.GetType(), "OnPhotonSerializeView", 2) != null);
+        foreach (UnityEngine.MonoBehaviour mb in observers) Host.Send(mb, "OnPhotonSerializeView", stream, info);
+        if (stream.isWriting && observers.Length > 0) lastWritten = stream.ToArray();
     }
 
     static object[] MatchArguments(ParameterInfo[] ps, object[] args, PhotonMessageInfo info)

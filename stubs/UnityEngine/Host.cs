@@ -1,7 +1,7 @@
 // Plain stand-in for the Unity engine: the host's part. This is the one place for the calls only the
 // engine makes: building and loading scenes, registering Resources assets, running frames (Start,
-// FixedUpdate, physics, Update, Invoke, coroutines, LateUpdate, destroys, end of frame) and feeding
-// input as a player gives it.
+// FixedUpdate, physics, Update, Invoke, coroutines, LateUpdate, the Photon service's sends, destroys,
+// end of frame), feeding input as a player gives it and what the Photon service delivers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -102,6 +102,9 @@ namespace UnityEngine
         // The Photon service handing the owner's client another player's ownership request.
         public static void OwnershipRequest(PhotonView view, PhotonPlayer requester) => PhotonNetwork.DeliverOwnershipRequest(view, requester);
 
+        // The Photon service handing this client what another player's client wrote for its view.
+        public static void Deliver(PhotonView view, object[] data) => PhotonNetwork.Deliver(view, data);
+
         static void ToHandlers<T>(GameObject target, Action<T, PointerEventData> call)
         {
             var e = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
@@ -146,6 +149,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(false);
             Each("LateUpdate");
+            PhotonNetwork.RunViewUpdate();
             foreach (var d in pendingDestroys.Where(d => d.at <= Time.time + 1e-4f).ToList())
             {
                 pendingDestroys.Remove(d);
