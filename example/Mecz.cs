@@ -55,7 +55,7 @@ public class Mecz
     public static Mecz Uruchom(params (string klucz, int wartosc)[] zapisane)
     {
         Host.Reset();
-        Host.ProductName = "Dino Island";
+        Host.ProductName = "Wyspa";
         foreach (var (k, v) in zapisane) PlayerPrefs.SetInt(k, v);
         PhotonNetwork.room.SetCustomProperties(new Hashtable { { "red", 0 }, { "blue", 0 } });
         PhotonNetwork.player.SetCustomProperties(new Hashtable { { "kolorFlagi", 0 } });
