@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
+using static Poziom;   // its O, V and Tekst
 
 public class Mecz
 {
@@ -246,23 +247,5 @@ public class Mecz
         var v = g.AddComponent<PhotonView>();
         v.ownerId = wlasciciel;
         return v;
-    }
-
-    static GameObject O(string n, Transform p = null, Vector3 pos = default, string tag = null)
-    {
-        var g = new GameObject(n);
-        if (tag != null) g.tag = tag;
-        if (p != null) g.transform.SetParent(p, false);
-        g.transform.localPosition = pos;
-        return g;
-    }
-
-    static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
-
-    static Text Tekst(string n, Transform p, string t)
-    {
-        var x = O(n, p).AddComponent<Text>();
-        x.text = t;
-        return x;
     }
 }

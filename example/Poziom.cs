@@ -665,7 +665,7 @@ public class Poziom
         return g;
     }
 
-    static GameObject O(string n, Transform p = null, Vector3 pos = default, string tag = null)
+    internal static GameObject O(string n, Transform p = null, Vector3 pos = default, string tag = null)
     {
         var g = new GameObject(n);
         if (tag != null) g.tag = tag;
@@ -674,7 +674,7 @@ public class Poziom
         return g;
     }
 
-    static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
+    internal static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
 
     static BoxCollider Box(GameObject g, Vector3 size, Vector3 center = default, bool trigger = false)
     {
@@ -690,7 +690,7 @@ public class Poziom
         return s;
     }
 
-    static Text Tekst(string n, Transform p, string t)
+    internal static Text Tekst(string n, Transform p, string t)
     {
         var x = O(n, p).AddComponent<Text>();
         x.text = t;
