@@ -202,6 +202,15 @@ public class SingleTests1
         foreach (var (bron, ile) in new[] { ("dlon", 9), ("topor", 17), ("katana", 13), ("pila", 25) })
         {
             int hp = d.hp;
+            if (bron == "pila")
+            {
+                // the saw in front of the dinosaur turned (pitched) as it looks at its target: the blow lands
+                // on its body, whose wider bounds hold the point the blow starts from
+                d.transform.rotation = Quaternion.Euler(341, 118, 0);
+                var przod = d.transform.forward; przod.y = 0;
+                var tu = model.TransformPoint(0, 1, 0) + przod.normalized * 2.9f;
+                p.gracz.transform.position = new Vector3(tu.x, Gracz.y, tu.z);
+            }
             Celuj(model.position);
             Wcisnij(bron);
             Assert.Equal(hp - ile, d.hp);

@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine's physics: box, sphere, mesh (a unit box) and character
-// colliders as axis-aligned shapes, raycasts, trigger messages, falling rigidbodies that stop on
-// what they touch, and a character controller that rests on the colliders below it.
+// colliders as axis-aligned shapes (a ray tests a box collider in its own frame), raycasts,
+// trigger messages, falling rigidbodies that stop on what they touch, and a character
+// controller that rests on the colliders below it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -255,11 +256,19 @@ namespace UnityEngine
                 normal = (o + d * dist - center).normalized;
                 return true;
             }
+            // A box collider is tested in its own frame: the ray goes into the collider's local space.
+            var (ro, rd) = (o, d);
+            if (c is BoxCollider box)
+            {
+                (center, e) = (box.center, box.size / 2f);
+                ro = c.transform.InverseTransformPoint(o);
+                rd = c.transform.InverseTransformPoint(o + d) - ro;
+            }
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             int axis = -1;
             for (int i = 0; i < 3; i++)
             {
-                float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z;
+                float oi = i == 0 ? ro.x : i == 1 ? ro.y : ro.z, di = i == 0 ? rd.x : i == 1 ? rd.y : rd.z;
                 float lo = (i == 0 ? center.x - e.x : i == 1 ? center.y - e.y : center.z - e.z);
                 float hi = (i == 0 ? center.x + e.x : i == 1 ? center.y + e.y : center.z + e.z);
                 if (Mathf.Abs(di) < 1e-9f) { if (oi < lo || oi > hi) return false; continue; }
@@ -271,8 +280,13 @@ namespace UnityEngine
             }
             if (tmin < 0 || axis < 0) return false;
             dist = tmin;
-            float sign = -Mathf.Sign(axis == 0 ? d.x : axis == 1 ? d.y : d.z);
+            float sign = -Mathf.Sign(axis == 0 ? rd.x : axis == 1 ? rd.y : rd.z);
             normal = axis == 0 ? new Vector3(sign, 0, 0) : axis == 1 ? new Vector3(0, sign, 0) : new Vector3(0, 0, sign);
+            if (c is BoxCollider)
+            {
+                normal = c.transform.TransformDirection(normal);
+                if (Vector3.Dot(normal, d) > 0) normal = -normal;
+            }
             return true;
         }
     }
