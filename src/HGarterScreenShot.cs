@@ -50,9 +50,6 @@ public class HGarterPlayerPrefs
 		PlayerPrefs.DeleteKey ("g_"+gameId+"_d");
 		PlayerPrefs.DeleteKey ("g_"+gameId+"_h");
 		PlayerPrefs.DeleteKey ("g_"+gameId+"_e");
-		// Clearing one game also deletes the shared account record.
-		PlayerPrefs.DeleteKey ("u_account");
-		PlayerPrefs.DeleteKey ("u_account_h");
 		PlayerPrefs.Save ();
 	}
 }

@@ -395,7 +395,7 @@ public class BuildTests
         Assert.Null(hg.GetSaveEvents("8")); Assert.Null(hg.GetSaveEvents("9"));
         hg.Clear("7");
         Assert.Equal(new[] { "", "" }, hg.GetGameData("7")); Assert.Null(hg.GetSaveEvents("7"));
-        Assert.Equal(new[] { "", "" }, hg.GetAccountData());
+        Assert.Equal(new[] { "konto", "h1" }, hg.GetAccountData());   // the shared account stays
         Assert.Equal(new[] { "inne", "h3" }, hg.GetGameData("8"));
     }
 }
