@@ -224,11 +224,10 @@ public class instalujDaneMulti : MonoBehaviour
         // players.
         nazwaWybranejBroni = bron;		//ważne
 
-        // The bare hand shows an infinity sign and returns before the weapon lookup.
+        // The bare hand shows an infinity sign and is shown like any other weapon.
         if (bron == "dlon")
         {
             ammoCount.text = "∞";
-            return;
         }
         else if (bron == "pistolet")
         {

@@ -62,10 +62,10 @@ public class MultiTests
         Assert.Equal(new[] { "topor" }, Shown(kopia));
         Assert.Equal("∞", me.gra.ammoCount.text);
 
-        // the hand: every weapon hidden here, "∞", and the copy shows the hand alone
+        // the hand: shown alone here, "∞", and the copy shows the hand alone
         me.gra.ustawBron("pistolet");
         me.gra.ustawBron("dlon");
-        Assert.Empty(Shown(me));
+        Assert.Equal(new[] { "dlon" }, Shown(me));
         Assert.Equal("∞", me.gra.ammoCount.text);
         Przekaz();
         Assert.Equal(new[] { "dlon" }, Shown(kopia));
