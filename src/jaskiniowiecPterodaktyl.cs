@@ -70,11 +70,14 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour
         attacking = true;
             do
             {
-                // Re-targets the player every frame until within rDist (5 units).
+                // Re-targets the player every frame until within rDist (5 units); one without an
+                // agent attacks from where it flies.
+                if (nma != null)
                 nma.SetDestination(mainCharacterCtrl.getInstance.transform.position);
                 yield return null;
-            } while (nma.remainingDistance >= rDist);
+            } while (nma != null && nma.remainingDistance >= rDist);
         // Aiming at its own position halts the agent for the attack.
+        if (nma != null)
         nma.SetDestination(transform.position);
         yield return new WaitForSeconds(Random.Range(0.5f, 1.5f));
         transform.LookAt(mainCharacterCtrl.getInstance.transform);
