@@ -272,7 +272,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 					// The shooter's own collider is handed to the projectile along with
 					// rzucanyPrzezWroga.
 					skrypt.collPrzeciwnika = gameObject.GetComponent<Collider> ();
-					rb = rzucajacyItem.GetComponent<Rigidbody> ();
+					Rigidbody rb = rzucajacyItem.GetComponent<Rigidbody> ();
 					rb.AddForce (mojPunktWyrzutu.transform.TransformDirection (Vector3.forward * 1000));
 				} else { //WRRRR Z BRONI USTRZELAJ MU TAM 
 					RaycastHit hit;
@@ -343,6 +343,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	private void rzucWGraczaPrzedmiotem(){ //rzuca w gracza przedmiotami 
 		obiektRzucany skrypt;
 		GameObject rzucajacyItem;
+		Rigidbody rb;
 		switch (mojaBronRzucana) {
 		case rodzajRzucanejBroni.Granat:
 			// Items spawn at mojPunktWystrzalu but are pushed along mojPunktWyrzutu's forward
@@ -730,7 +731,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	/// </summary>
 	private void resetujRb(){
 		if (rb != null) {
-			rb.isKinematic = false;
+			rb.isKinematic = true;
 		}
 	}
 	private void dodajFizyke(){
