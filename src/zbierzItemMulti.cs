@@ -29,7 +29,8 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
         // Taken before the tag check; dodajItem relies on it being a Player with
         // mainCharacterCtrlMulti.
         m = coll.GetComponent<mainCharacterCtrlMulti>();
-        if (coll.tag == "Player")
+        // Only this client's own character collects; another player's copy is left to its client.
+        if (coll.tag == "Player" && m.photonView.isMine)
         {
             if (photonView.ownerId == PhotonNetwork.player.ID)
             {
