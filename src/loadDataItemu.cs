@@ -26,18 +26,18 @@ public class loadDataItemu : MonoBehaviour
 
     public void aktualnij()
     {
-        // aktualnij always uses the tag, so an untagged item reads and writes the "Untagged_count"
-        // key.
-        int count = PlayerPrefs.GetInt(transform.tag + "_count") - 1;
-        PlayerPrefs.SetInt(transform.tag + "_count", count);
+        // The same key as Start: the tag, or the object name for an untagged item.
+        string klucz = (transform.tag != "Untagged" ? transform.tag : transform.name) + "_count";
+        int count = PlayerPrefs.GetInt(klucz) - 1;
+        PlayerPrefs.SetInt(klucz, count);
         txt.text = count.ToString();
         // At zero the key is removed, so instalujDaneMulti does not build this item again on the
         // next start.
         if (count <= 0)
         {
-            if (PlayerPrefs.HasKey(transform.tag + "_count"))
+            if (PlayerPrefs.HasKey(klucz))
             {
-                PlayerPrefs.DeleteKey(transform.tag + "_count");
+                PlayerPrefs.DeleteKey(klucz);
             }
             Destroy(gameObject);
         }
