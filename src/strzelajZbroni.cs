@@ -542,6 +542,7 @@ public class strzelajZbroni: MonoBehaviour {
 	private void przeladujAmmo(string bron,int ileDodac){
 	globalData.dane.gameCtrl.wlaczDzwiek(13);//efekt przeladowania 
 		int wForgor=PlayerPrefs.GetInt ("ammo" + bron + "_k");
+		if(wForgor<ileDodac) ileDodac=wForgor;//z zapasu mniejszego niz magazynek tylko tyle ile jest
 		wForgor-=ileDodac;
 		PlayerPrefs.SetInt("ammo"+bron+"_k",wForgor);//zmniejszenie zapasu ammo dla broni w pamieci
 		PlayerPrefs.SetInt("ammo"+bron+"_m",ileDodac);
