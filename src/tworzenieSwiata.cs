@@ -237,10 +237,11 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
                     }
                 }
             }
-            czas = 0;
-            odliczajCzas = false;
             zniszczKlocek = false;
         }
+        // Every release ends the hold, also one right after a hold destroyed a block.
+        czas = 0;
+        odliczajCzas = false;
     }
 
     Vector3 najblizszyWierzcholek(Vector3[] w)
