@@ -239,6 +239,8 @@ public class wifeAndSonCtrl : MonoBehaviour
 		// The field always holds the newest walk coroutine, because each restart stores it first.
 		StopCoroutine(goToPointCo);
 		StopCoroutine(goToPoint());
+		// A fireplace, play or garden stop cut short here never shows the weapons again itself.
+		weapons.SetActive(true);
 		sleeping = true;
 
 
