@@ -99,7 +99,7 @@ public class eatingAndDrinking : MonoBehaviour
         }
         else
         {
-            if (waterAmount == 16)
+            if (waterAmount <= 16)
                 mainCharacterCtrl.getInstance.info.text = string.Empty;
 
             imgs[1].color = Color.blue;
