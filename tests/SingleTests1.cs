@@ -184,6 +184,11 @@ public class SingleTests1
         p.strzelanie.przestanStrzelac();
         Host.Run(2);
         Assert.Equal("19/60", p.amunicja.text);
+        // a reserve smaller than the magazine reloads what is left
+        PlayerPrefs.SetInt("ammoPistolet_m", 0); PlayerPrefs.SetInt("ammoPistolet_k", 5);
+        Wcisnij("pistolet");
+        Host.Run(0.2f);
+        Assert.Equal(("5/0", 5, 0), (p.amunicja.text, PlayerPrefs.GetInt("ammoPistolet_m"), PlayerPrefs.GetInt("ammoPistolet_k")));
     }
 
     [Fact]
