@@ -94,7 +94,8 @@ public class BuildTests
         Assert.Equal(3, Stan("c_kamien_klocek"));
         // a colour block against a block goes beside it as a block
         Wybierz(3); Tap(obok.position - Vector3.right * 1.25f);
-        Assert.Equal("c_kolor_czerwony_klocek(Clone)", Ostatni().name);
+        var kolor = Ostatni();
+        Assert.Equal("c_kolor_czerwony_klocek(Clone)", kolor.name);
         Blisko(obok.position - Vector3.right * 2.5f, Ostatni().position);
 
         // the table opens the rotation panel; taps wait for it; it is spent on confirm
@@ -115,7 +116,10 @@ public class BuildTests
         Assert.True(drewno == null);
         var z = O.FindObjectsOfType<zbierzItem>().Single(x => x.name == "c_drewno_klocek(Clone)");
         Assert.True(z.enabled); Blisko(gdzie, z.transform.position);
-        Host.Run(0.5f);
+        // a short tap right after it is no long press
+        Tap(kolor.position + Vector3.up * 1.25f);
+        Host.Run(0.6f);
+        Assert.True(kolor != null);
         Tap(obok.position + Vector3.up * 1.25f, 0.6f);
         Assert.True(obok != null);
         Host.Run(0.5f);
