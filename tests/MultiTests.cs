@@ -118,6 +118,11 @@ public class MultiTests
         Assert.Equal(new[] { "1,1,1,1,1:1" }, Tiles(me.gra.tabelaItemow1));
         Assert.Equal(2, Host.Log.Count(l => l.StartsWith("Photon: Destroy znajdzka_")));
         Assert.True(obok != null && obok.ownerId == 2);
+        // player 2's copy on it here is left to player 2's client
+        m.kopia.obiekt.transform.position = obok.transform.position;
+        Host.Run(0.3f);
+        Assert.True(obok != null && obok.ownerId == 2);
+        Assert.Equal(new[] { "item_kamien_klocek:8" }, Tiles(me.gra.tabelaItemow2));
         Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
     }
 
