@@ -71,7 +71,7 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour
             do
             {
                 // Re-targets the player every frame until within rDist (5 units); one without an
-                // agent attacks from where it flies.
+                // agent attacks from where it is.
                 if (nma != null)
                 nma.SetDestination(mainCharacterCtrl.getInstance.transform.position);
                 yield return null;
