@@ -177,6 +177,8 @@ public class wifeAndSonCtrl : MonoBehaviour
 				bone.position = lastPosOfBone;
 				bone.GetComponent<Rigidbody>().isKinematic = false;
 			}
+			// A fireplace, play or garden stop cut short for food never shows the weapons again itself.
+			weapons.SetActive(true);
 			eating = true;
 
 			nma.stoppingDistance = 5;
