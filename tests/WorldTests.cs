@@ -116,8 +116,10 @@ public class WorldTests
 		Assert.True(ed.foodAmountWife < 99 && ed.foodAmountSon < 99);
 		p.upusc.onClick.Invoke();
 		float daleko = 0;
-		T(() => { if (ogien.meats.Count > 0) daleko = Math.Max(Dist(zona, ogien), Dist(syn, ogien)); return ogien.meats.Count == 0; }, 30);
+		bool bronie = true;   // on the way, also the son's, hidden at play when the food came
+		T(() => { if (ogien.meats.Count > 0) { daleko = Math.Max(Dist(zona, ogien), Dist(syn, ogien)); bronie &= zona.weapons.activeSelf && syn.weapons.activeSelf; } return ogien.meats.Count == 0; }, 30);
 		Assert.InRange(daleko, 0, 5.5f);
+		Assert.True(bronie);
 		R(3.5f);
 		Assert.True(ed.foodAmountWife > 99 && ed.foodAmountSon > 99);
 
@@ -127,6 +129,10 @@ public class WorldTests
 		var ofiara = zona.hp < 100 ? zona : syn;
 		R(1);
 		Assert.InRange(ofiara.myHpImg.transform.localScale.x, 0.01f, 0.99f);
+		// bedtime cuts short a stop that hid its weapons: asleep they show again
+		bool ukryte = false;
+		T(() => { if (!ofiara.sleeping) ukryte = !ofiara.weapons.activeSelf; return ofiara.sleeping; }, 300, 0.1f);
+		Assert.True(ukryte && ofiara.weapons.activeSelf);
 		int przySnie = -1;
 		T(() => { if (ofiara.sleeping && przySnie < 0) przySnie = ofiara.hp; return przySnie >= 0 && ofiara.hp > przySnie + 2; }, 300, 0.1f);
 		Assert.True(Dist(ofiara, ofiara.myBed) < 1);
@@ -320,9 +326,18 @@ public class WorldTests
 		Assert.Equal((1, 1), (p.spawn.aktualnaIloscJednostek, D.aktualnaIloscZombie));
 
 		// a grenade thrower's and a rocket vehicle's hits hurt
-		z = Nastepny(p, x => x.mojeZachownie = Z.StojeIRzucamPrzedmiotami);
+		z = Nastepny(p, x => { x.mojeZachownie = Z.StojeIRzucamPrzedmiotami; x.granat = 50; x.rb.useGravity = true; });
 		Idz(p, () => z.transform.position, 5);
 		Assert.InRange(Trafienie(8), 3, 9);
+		// a grenade back (50 here; the body under gravity) knocks its own body loose for 5 s
+		var rb = z.GetComponent<Rigidbody>();
+		Celuj(p, z.transform.position);
+		Strzal(p, "granat");
+		T(() => !rb.isKinematic, 2, 0.02f);
+		R(4.9f);
+		Assert.False(rb.isKinematic);
+		R(0.2f);
+		Assert.True(rb.isKinematic);
 		Topor(p, z);
 		z = Nastepny(p, x => { x.mojeZachownie = Z.StojeIStrzelam; x.kimJestem = K.CzolgiemLubHelikopterem; });
 		Idz(p, () => z.transform.position, 5);
@@ -375,6 +390,12 @@ public class WorldTests
 		Assert.True(r);
 		R(0.2f);
 		Assert.False(r);
+		// one without an agent throws from where it is
+		var byly = O.FindObjectsOfType<zniszcz>();
+		r = O.Instantiate(p.pterodaktyl, Gdzie(p) + new Vector3(-4, 0, 0), Quaternion.identity).GetComponent<jaskiniowiecPterodaktyl>();
+		O.DestroyImmediate(r.GetComponent<UnityEngine.AI.NavMeshAgent>());
+		Assert.InRange(Trafienie(3), 3, 5);
+		Assert.Contains(O.FindObjectsOfType<zniszcz>().Except(byly), z => z.czasDoZniszczenia == 4);
 	}
 
 	[Fact]
