@@ -158,7 +158,7 @@ public class eatingAndDrinking : MonoBehaviour
             
         else
         {
-            if (!checkFoodStatus(25) && !fireplaceCtrl.getInstace.checkStatus())
+            if (!checkFoodStatus(25) && !fireplaceCtrl.getInstance.checkStatus())
             {
                 mainCharacterCtrl.getInstance.info.text = string.Empty;
             }

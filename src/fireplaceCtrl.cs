@@ -7,7 +7,7 @@ public class fireplaceCtrl : MonoBehaviour {
     Transform meatIcon;
     public Text uiMeatCount;
     public GameObject meatPanel;
-    static public fireplaceCtrl getInstace;
+    static public fireplaceCtrl getInstance;
     public GameObject infoPanel;
     [HideInInspector]
     public int foodCount = 0;
@@ -22,8 +22,8 @@ public class fireplaceCtrl : MonoBehaviour {
 
     private void Start()
     {
-        // Other scripts reach this fire through getInstace, which is set only once Start runs.
-        getInstace = this;
+        // Other scripts reach this fire through getInstance, which is set only once Start runs.
+        getInstance = this;
         meatIcon = transform.GetChild(0);
         refreshFoodCount();
         StartCoroutine("flame");

@@ -20,7 +20,7 @@ public class regenerateFoodOrWater : MonoBehaviour
 				Destroy(GetComponent<BoxCollider>());
 				GetComponent<AudioSource>().Play();
 				PlayerPrefs.SetInt("foodCount", PlayerPrefs.GetInt("foodCount") + 1);
-				fireplaceCtrl.getInstace.refreshFoodCount();
+				fireplaceCtrl.getInstance.refreshFoodCount();
 				if(!transform.name.Contains("Meat"))
 				{
 					StartCoroutine("respawn");

@@ -121,7 +121,7 @@ public class tutorialCtrl : MonoBehaviour
                     case 12:
                         Destroy(transform.GetChild(0).gameObject);
                         downTable.SetParent(mainCharacterCtrl.getInstance.UIGry.transform);
-                        Camera.main.transform.LookAt(fireplaceCtrl.getInstace.transform);
+                        Camera.main.transform.LookAt(fireplaceCtrl.getInstance.transform);
                         Camera.main.GetComponent<MouseOrbitImproved>().enabled = false;
                         Instantiate(Resources.Load<GameObject>("Tutorial Data/11.AddPlanksToFirePlace"), transform);
                         yield break;

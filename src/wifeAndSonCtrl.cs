@@ -38,11 +38,11 @@ public class wifeAndSonCtrl : MonoBehaviour
 	IEnumerator waitForFireplaceCtrl()
 	{
 		// The fireplace instance may appear later, so registration waits for it.
-		while (fireplaceCtrl.getInstace == null)
+		while (fireplaceCtrl.getInstance == null)
 		{
 			yield return null;
 		}
-		fireplaceCtrl.getInstace.family.Add(this);
+		fireplaceCtrl.getInstance.family.Add(this);
 	}
 	Vector3 lastPosOfBone;
 	public IEnumerator goToPointCo;
@@ -56,8 +56,8 @@ public class wifeAndSonCtrl : MonoBehaviour
 		int decision=Random.Range(0,4);
 		if (decision == 0 && transform.name.Contains("son"))
 		{// sonirl na ognisko
-			yield return new WaitUntil(() => fireplaceCtrl.getInstace != null);
-			nma.CalculatePath(fireplaceCtrl.getInstace.transform.position, nmp);
+			yield return new WaitUntil(() => fireplaceCtrl.getInstance != null);
+			nma.CalculatePath(fireplaceCtrl.getInstance.transform.position, nmp);
 		}else if (decision == 1 && transform.name.Contains("son"))
 		{//sonirl do kosci
 			nma.CalculatePath(bonesToPlay.position, nmp);
@@ -184,7 +184,7 @@ public class wifeAndSonCtrl : MonoBehaviour
 			nma.stoppingDistance = 5;
 			NavMeshPath nmp = new NavMeshPath();
 
-			nma.CalculatePath(fireplaceCtrl.getInstace.transform.position, nmp);
+			nma.CalculatePath(fireplaceCtrl.getInstance.transform.position, nmp);
 			yield return new WaitUntil(() => nmp.status == NavMeshPathStatus.PathComplete);
 			nma.SetPath(nmp);
 			anim.Play("biegnie");
@@ -192,20 +192,20 @@ public class wifeAndSonCtrl : MonoBehaviour
 			yield return new WaitUntil(() => nma.remainingDistance <= 5);
 			// The predicate matches every element, so this takes the last meat. The list must not
 			// be empty here.
-			GameObject meat = fireplaceCtrl.getInstace.meats.FindLast(x => x == x);
+			GameObject meat = fireplaceCtrl.getInstance.meats.FindLast(x => x == x);
 			Destroy(meat.GetComponent<Rigidbody>());
 			Destroy(meat.GetComponent<MeshCollider>());
 			meat.transform.SetParent(rightHand);
 			meat.transform.localPosition = new Vector3(0.81f,-0.54f,-0.15f);
 			// No yield since the lookup above, so this removes the same meat.
-			fireplaceCtrl.getInstace.meats.Remove(fireplaceCtrl.getInstace.meats.FindLast(x => x== x));
+			fireplaceCtrl.getInstance.meats.Remove(fireplaceCtrl.getInstance.meats.FindLast(x => x== x));
 			anim.SetBool("biegnie", false);
 			anim.Play("eating");
 			yield return new WaitForSeconds(Random.Range(1f, 3f));
 			GetComponent<AudioSource>().Play();
-			fireplaceCtrl.getInstace.foodCount--;
+			fireplaceCtrl.getInstance.foodCount--;
 
-			fireplaceCtrl.getInstace.refreshFoodInFirePlace();
+			fireplaceCtrl.getInstance.refreshFoodInFirePlace();
 			if (transform.name.Contains("wife"))
 			{
 				eatingAndDrinking.getInstance.foodAmountWife = 100;
@@ -273,7 +273,7 @@ public class wifeAndSonCtrl : MonoBehaviour
 		transform.eulerAngles = Vector3.zero;
 		nma.enabled = true;
 		sleeping = false;
-		if (fireplaceCtrl.getInstace.foodCount >= 1)
+		if (fireplaceCtrl.getInstance.foodCount >= 1)
 		{
 			StartCoroutine("goForFood");
 		}
