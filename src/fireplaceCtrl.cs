@@ -152,7 +152,7 @@ public class fireplaceCtrl : MonoBehaviour {
     public bool checkStatus()
     {
         foreach(wifeAndSonCtrl wac in family){
-            if(wac.atttentionStarted)return true;
+            if(wac.attentionStarted)return true;
         }
         return false;
     }

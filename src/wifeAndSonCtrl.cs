@@ -14,7 +14,7 @@ public class wifeAndSonCtrl : MonoBehaviour
 	private NavMeshAgent nma;
 	public Image myHpImg;
 	[HideInInspector]
-	public bool atttentionStarted;
+	public bool attentionStarted;
 	bool eating;
 	[HideInInspector]
 	public bool sleeping;
@@ -286,7 +286,7 @@ public class wifeAndSonCtrl : MonoBehaviour
 	}
 	public void myHp()
 	{
-		if (atttentionStarted == false)
+		if (!attentionStarted)
 		{
 			mainCharacterCtrl.getInstance.info.text = "FAMILY IS UNDER ATTACK!";
 			StartCoroutine("attention");
@@ -312,7 +312,7 @@ public class wifeAndSonCtrl : MonoBehaviour
 	}
 	IEnumerator attention()
 	{
-		atttentionStarted = true;
+		attentionStarted = true;
 		// The second child of the bar's parent is the flashing image.
 		Image i=myHpImg.transform.parent.GetChild(1).GetComponent<Image>();
 		float t = 0;
@@ -325,6 +325,6 @@ public class wifeAndSonCtrl : MonoBehaviour
 			yield return null;
 		}
 		mainCharacterCtrl.getInstance.info.text = string.Empty;
-		atttentionStarted = false;
+		attentionStarted = false;
 	}
 }
