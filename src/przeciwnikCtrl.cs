@@ -36,7 +36,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	public int mojeZdrowie = 100;
 	//W tym miejscu beda bronie ktorymi beda zabijane poszczegolne rodzaje przeciwnikow 
 	private int wartoscDoOdjeciaHp;
-	private bool gjwo;
+	private bool atakujeGracza;
 	[Header("---Ile HP, odbiera mi poszczególna broń? (na strzał)---")]
 	public int pistolet=10;
 	public int shotgun=25;
@@ -162,14 +162,14 @@ public class przeciwnikCtrl : MonoBehaviour {
 				mojeZachownie = zachowniePrzeciwnika.BiegneDoGraczaIStrzelam; //NIE BIEGA 
 			}
 		}else if(kimJestem == rodzajPrzeciwnika.WyrzutniaRakiet){ //WYZUTNIA RAKIET
-			// Rocket launchers skip the rest of Start. Update aims and fires for them while gjwo
-			// is false.
+			// Rocket launchers skip the rest of Start. Update aims and fires for them while
+			// atakujeGracza is false.
 			return;
 		}
 		// The nonstop mode starts hostile without waiting for the player to enter the trigger.
 		if(mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelamBezPrzerwy){
 			
-			gjwo = true;
+			atakujeGracza = true;
 			nma.enabled = true;
 			if(mojAnimator != null)
 			mojAnimator.SetBool ("biegnie",true);
@@ -178,11 +178,11 @@ public class przeciwnikCtrl : MonoBehaviour {
 		}
 	
 	}
-	private void OnTriggerEnter(Collider coll){ //KIEDY GRACZ WESZEDZ DO KOLIDERA TO WLACZ MU GJWO 
+	private void OnTriggerEnter(Collider coll){ //KIEDY GRACZ WESZEDZ DO KOLIDERA TO WLACZ MU ATAKOWANIE GRACZA 
 		// A neutral enemy stays calm until the player hits it (dostalZBroni).
 		if(coll.tag == "Player" && mojeZachownie != zachowniePrzeciwnika.Neutralny){
 			
-			gjwo = true; //OD TERAZ GRACZ MA NA ENEMY GAJDA 
+			atakujeGracza = true; //OD TERAZ GRACZ MA NA ENEMY GAJDA 
 			if(mojeZachownie == zachowniePrzeciwnika.BiegneDoGracza || mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelam){ //DOROB MU JESZCZE 
 				nma.enabled = true; //GO BIEGAJACEGO W STRONE CELU 
 				if(mojAnimator != null)
@@ -190,11 +190,11 @@ public class przeciwnikCtrl : MonoBehaviour {
 			}
 		}
 	}
-	private void OnTriggerExit(Collider coll){ //JAK GRACZ WYJDZIE Z KOLIDERA TO JA MU WYLACZ GJWO
+	private void OnTriggerExit(Collider coll){ //JAK GRACZ WYJDZIE Z KOLIDERA TO JA MU WYLACZ ATAKOWANIE GRACZA
 		if (coll.tag == "Player") {
 			// The nonstop mode keeps chasing after the player leaves the trigger.
 			if (mojeZachownie != zachowniePrzeciwnika.BiegneDoGraczaIStrzelamBezPrzerwy) {
-				gjwo = false;
+				atakujeGracza = false;
 				CancelInvoke ("strzelajWGracza");
 				if (mojAnimator != null)
 					mojAnimator.SetBool ("strzela", false);
@@ -208,7 +208,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		}
 	}
 	void Update () {
-		if(gjwo){ //GDY GRACZ MA NA NASZ WPLYW GAJDOWY 
+		if(atakujeGracza){ //GDY GRACZ MA NA NASZ WPLYW GAJDOWY 
 		if(mojeZachownie == zachowniePrzeciwnika.StojeIStrzelam || mojeZachownie ==zachowniePrzeciwnika.StojeIRzucamPrzedmiotami){ //CZLOWIEK BRONI SIE POPRZEZ STRZELANIE 
 				patrzNaGraczIStrzelaj();
 		}else if(mojeZachownie == zachowniePrzeciwnika.BiegneDoGracza){ //NATRZE JUZ W TRAKCIE BIEGU 
@@ -477,13 +477,13 @@ public class przeciwnikCtrl : MonoBehaviour {
 		}
 		//A OTO TO ODPOWIADA ZA ZACHOWANIE PRZECIWNIKA PO TRAFINEIU BRONIA PRZEZ GRACZA 
 		if(mojeZachownie == zachowniePrzeciwnika.Neutralny){ //JESLI BYLES NEUTRALNY(domyslnie nie bedziesz strzelac dopoki gracz cie nie zaatakuje)
-			gjwo = true; //OD TERAZ GRACZ MA NA ENEMY GAJDA 
+			atakujeGracza = true; //OD TERAZ GRACZ MA NA ENEMY GAJDA 
 			nma.enabled = true; //GO BIEGAJACEGO W STRONE CELU 
 			if(mojAnimator != null)
 			mojAnimator.SetBool ("biegnie",true);
 								strzelamWGracza ();
 		}else if(mojeZachownie == zachowniePrzeciwnika.Tchorz){ //JESLI JEST TCHORZEM BIEGNIJ W LOSOWE MIEJSCE NA MAPIE (DZIWNE BO ALE WYGLADA DOBRZE )
-			gjwo = true; //OD TERAZ GRACZ MA NA ENEMY GAJDA 
+			atakujeGracza = true; //OD TERAZ GRACZ MA NA ENEMY GAJDA 
 			nma.enabled = true;
 			print("ddd");
 			// The coward runs to a random point within 100 units along x and 20 along z, at its
@@ -582,8 +582,8 @@ public class przeciwnikCtrl : MonoBehaviour {
 			// The sphere is removed so the dead body no longer fires trigger events.
 			Destroy(sphere); //zniszcz mu sphere wiec na niego nie wejdziesz 
 			Destroy(bron); //i broni mu
-			// Setting gjwo false stops Update from chasing or shooting after death.
-			gjwo = false;  //zeby sobie  nie wyob
+			// Setting atakujeGracza false stops Update from chasing or shooting after death.
+			atakujeGracza = false;  //zeby sobie  nie wyob
 			int exp = UnityEngine.Random.Range(5,15);
 			PlayerPrefs.SetInt("expGained",PlayerPrefs.GetInt("expGained")+exp);
 			PlayerPrefs.SetInt("exp",PlayerPrefs.GetInt("exp")+exp);
