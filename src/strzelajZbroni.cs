@@ -11,7 +11,7 @@ public class strzelajZbroni: MonoBehaviour {
 	private Rigidbody RButworzonejBroni;
 	private bool bronReczna;
 	private bool bronTrzymanaWrece;
-	private bool juzMogeStrzelac;
+	private bool juzStrzelam;
 	public Transform pktWystrzalu;
 	public Transform pktUtworzeniaRakiety;
 	public Transform lowerTable;
@@ -19,13 +19,12 @@ public class strzelajZbroni: MonoBehaviour {
 
 
 	public void strzelaj(){
-        string a=globalData.dane.nazwaAktualnejBroni;
-		// juzMogeStrzelac is a lock: once set, further calls do nothing until koniecStrzelania
+		// juzStrzelam is a lock: once set, further calls do nothing until koniecStrzelania
 		// clears it, which keeps a held button from stacking InvokeRepeating timers.
-		if(juzMogeStrzelac==false){
+		if(!juzStrzelam){
 			
-			juzMogeStrzelac=true;
-			switch(a){//nazwaAktualnejBroni
+			juzStrzelam=true;
+			switch(globalData.dane.nazwaAktualnejBroni){
 			case "dlon":
 				bronReczna=true;
 				bronTrzymanaWrece=true;
@@ -156,7 +155,7 @@ public class strzelajZbroni: MonoBehaviour {
 	/// weapons with bronReczna set.
 	/// </summary>
 	private void koniecStrzelania(){
-	if(bronReczna==true){
+	if(bronReczna){
 			CancelInvoke();
 			if(globalData.dane.efektBroni!=null){
 				globalData.dane.efektBroni.Stop();
@@ -165,8 +164,8 @@ public class strzelajZbroni: MonoBehaviour {
 		}
 		// While the throw animation is still playing the shot lock stays set, so a thrown weapon
 		// cannot be fired again until a later stop finds the animator out of rzut_anim.
-		if(globalData.dane.animatorGlownejPostaci.GetCurrentAnimatorStateInfo(0).IsName("rzut_anim")==false){
-			juzMogeStrzelac=false;
+		if(!globalData.dane.animatorGlownejPostaci.GetCurrentAnimatorStateInfo(0).IsName("rzut_anim")){
+			juzStrzelam=false;
 		}
 	}
 
@@ -394,7 +393,7 @@ public class strzelajZbroni: MonoBehaviour {
 		
 		float range=Mathf.Infinity;
 		// Melee weapons only reach 5 units; firearms cast without a limit.
-		if(bronTrzymanaWrece==true){
+		if(bronTrzymanaWrece){
 			range=5f;//bron trzymana w rece ma krotki zasieg
 		}
 		if(Physics.Raycast(pktWystrzalu.position,pktWystrzalu.TransformDirection(Vector3.forward),out hit,range)){
@@ -427,7 +426,7 @@ public class strzelajZbroni: MonoBehaviour {
 				// A dragonfly that is not already attacking has its coroutines reset and starts
 				// attacking back, and it takes damage either way.
 				owadCtrl wez=hit.collider.transform.parent.GetComponent<owadCtrl>();
-				if(wez.attacking==false){
+				if(!wez.attacking){
 					wez.StopAllCoroutines();
 					wez.StartCoroutine("attack");
 				}
@@ -437,7 +436,7 @@ public class strzelajZbroni: MonoBehaviour {
 				// lowered to a local height of 0.1.
 				foreach(Transform t in  hit.collider.transform){
 					t.eulerAngles=Vector3.right*90;
-					t.transform.localPosition=new Vector3(t.transform.localPosition.x,0.1f,t.transform.localPosition.z);
+					t.localPosition=new Vector3(t.localPosition.x,0.1f,t.localPosition.z);
 				}
 			}
 		}
@@ -541,13 +540,12 @@ public class strzelajZbroni: MonoBehaviour {
 	//przeladowanie i zmniejszenie ammo z zapasu
 	private void przeladujAmmo(string bron,int ileDodac){
 	globalData.dane.gameCtrl.wlaczDzwiek(13);//efekt przeladowania 
-		int wForgor=PlayerPrefs.GetInt ("ammo" + bron + "_k");
-		if(wForgor<ileDodac) ileDodac=wForgor;//z zapasu mniejszego niz magazynek tylko tyle ile jest
-		wForgor-=ileDodac;
-		PlayerPrefs.SetInt("ammo"+bron+"_k",wForgor);//zmniejszenie zapasu ammo dla broni w pamieci
+		int zapas=PlayerPrefs.GetInt ("ammo" + bron + "_k");
+		if(zapas<ileDodac) ileDodac=zapas;//z zapasu mniejszego niz magazynek tylko tyle ile jest
+		zapas-=ileDodac;
+		PlayerPrefs.SetInt("ammo"+bron+"_k",zapas);//zmniejszenie zapasu ammo dla broni w pamieci
 		PlayerPrefs.SetInt("ammo"+bron+"_m",ileDodac);
-		int ammo=PlayerPrefs.GetInt("ammo"+bron+"_m");
-		globalData.dane.ammoCount.text=ammo.ToString()+"/"+wForgor.ToString();
+		globalData.dane.ammoCount.text=ileDodac.ToString()+"/"+zapas.ToString();
 	}
 
 }
