@@ -85,7 +85,7 @@ public class craftingSystem : MonoBehaviour
         if (temp.Length != currentValue.Length)
             return false;
 
-        return Enumerable.SequenceEqual(temp, currentValue) ? true : false;
+        return Enumerable.SequenceEqual(temp, currentValue);
     }
 
     public void clearAllSlots()

@@ -32,9 +32,7 @@ public class dodajPunktMulti : Photon.MonoBehaviour
                         // the casts throw otherwise. dlaKogoPkt records the scoring side: 0 for
                         // red, 1 for blue.
                         ExitGames.Client.Photon.Hashtable cProps = PhotonNetwork.room.customProperties;
-                        int tmp = (int)cProps["red"];
-                        tmp++;
-                        cProps["red"] = tmp;
+                        cProps["red"] = (int)cProps["red"] + 1;
                         cProps["dlaKogoPkt"] = 0;
                         PhotonNetwork.room.SetCustomProperties(cProps);
                     }
@@ -51,9 +49,7 @@ public class dodajPunktMulti : Photon.MonoBehaviour
                         else
                             character.flagaAktywna = 3;
                         ExitGames.Client.Photon.Hashtable cProps = PhotonNetwork.room.customProperties;
-                        int tmp = (int)cProps["blue"];
-                        tmp++;
-                        cProps["blue"] = tmp;
+                        cProps["blue"] = (int)cProps["blue"] + 1;
                         cProps["dlaKogoPkt"] = 1;
                         PhotonNetwork.room.SetCustomProperties(cProps);
                     }

@@ -11,10 +11,10 @@ using Photon;
 public class enemyCtrl : PunBehaviour {
 
 	public enum rodzajPrzeciwnika {postac1, postac2, postac3, postac4, postac5}
-	public enemyCtrl.rodzajPrzeciwnika mojaPostac;
+	public rodzajPrzeciwnika mojaPostac;
 	[System.Serializable]
 	public enum zachowanie {bardzoAgresywny, agresywny, neutralny, pasywny, tchorzliwy}
-	public enemyCtrl.zachowanie mojeZachowanie;
+	public zachowanie mojeZachowanie;
 
 	SphereCollider sc;
 	NavMeshAgent nma;
@@ -53,16 +53,16 @@ public class enemyCtrl : PunBehaviour {
 		// other values do nothing until hit.
 		switch(mojeZachowanie)
 		{
-			case enemyCtrl.zachowanie.bardzoAgresywny:
+			case zachowanie.bardzoAgresywny:
 				StartCoroutine("idzZaGraczem");
 			break;
-			case enemyCtrl.zachowanie.agresywny:
+			case zachowanie.agresywny:
 			break;
-			case enemyCtrl.zachowanie.neutralny:
+			case zachowanie.neutralny:
 			break;
-			case enemyCtrl.zachowanie.pasywny:
+			case zachowanie.pasywny:
 			break;
-			case enemyCtrl.zachowanie.tchorzliwy:
+			case zachowanie.tchorzliwy:
 			break;
 		}
 	}
@@ -81,7 +81,7 @@ public class enemyCtrl : PunBehaviour {
 		}
 		// remainingDistance stays 0 until a path is computed, so without this wait the loop below
 		// would end at once and strike from any distance.
-		yield return new WaitUntil(() => nma.hasPath==true);
+		yield return new WaitUntil(() => nma.hasPath);
 		while(nma.remainingDistance > nma.stoppingDistance)
 		{
 			if(mchctrl.ren.gameObject.activeInHierarchy){
@@ -114,7 +114,7 @@ public class enemyCtrl : PunBehaviour {
 	void OnTriggerEnter(Collider coll)
 	{
 		// Only agresywny enemies react to a player entering the sphere trigger.
-		if(coll.tag=="Player" && mojeZachowanie == enemyCtrl.zachowanie.agresywny)
+		if(coll.tag=="Player" && mojeZachowanie == zachowanie.agresywny)
 		{
 		    // Taking ownership lets this client drive the enemy's movement and call
 		    // PhotonNetwork.Destroy on it.
@@ -131,7 +131,7 @@ public class enemyCtrl : PunBehaviour {
 
 	void OnTriggerExit(Collider coll)
 	{
-		if(coll.tag=="Player" && mojeZachowanie == enemyCtrl.zachowanie.agresywny)
+		if(coll.tag=="Player" && mojeZachowanie == zachowanie.agresywny)
 		{
 			StopCoroutine("idzZaGraczem");
 			nma.SetDestination(initPos);
@@ -144,11 +144,10 @@ public class enemyCtrl : PunBehaviour {
 	{
 		aSource.PlayOneShot(aSource.clip);
 		StopCoroutine("idzZaGraczem");
-		int atk = 10;
-		hp-=atk;
+		hp-=10;
 		// 100 hp is taken as full, e.g. hp 70 gives scale 0.7.
 		pasek.localScale = new Vector3(hp/100f,1,1);
-		if(mojeZachowanie == enemyCtrl.zachowanie.tchorzliwy)
+		if(mojeZachowanie == zachowanie.tchorzliwy)
 		{
 			// Runs to a random point, up to 100 units away on x and 20 on z, at the same height.
 			nma.SetDestination(new Vector3(transform.position.x+Random.Range(-100f,100f),transform.position.y,transform.position.z+Random.Range(-20f,20f)));
@@ -163,12 +162,12 @@ public class enemyCtrl : PunBehaviour {
 			StopAllCoroutines();
 			CancelInvoke("wlaczAnimacjeIdle");
 		}else{
-			if(mojeZachowanie!=enemyCtrl.zachowanie.pasywny && mojeZachowanie !=enemyCtrl.zachowanie.tchorzliwy)
+			if(mojeZachowanie!=zachowanie.pasywny && mojeZachowanie !=zachowanie.tchorzliwy)
 			{
 				StartCoroutine("idzZaGraczem");
-			}else if(mojeZachowanie == enemyCtrl.zachowanie.pasywny){
+			}else if(mojeZachowanie == zachowanie.pasywny){
 				Invoke("wlaczAnimacjeIdle",1f);
-			}else if(mojeZachowanie == enemyCtrl.zachowanie.tchorzliwy){
+			}else if(mojeZachowanie == zachowanie.tchorzliwy){
 				Invoke("wlaczAnimacjeRun",1f);
 			}
 		}
@@ -192,7 +191,7 @@ public class enemyCtrl : PunBehaviour {
 	IEnumerator reachPos()
 	{
         yield return new WaitForSeconds(0.5f);
-		yield return new WaitUntil(() => nma.hasPath==true);
+		yield return new WaitUntil(() => nma.hasPath);
 		yield return new WaitUntil(() => nma.velocity.sqrMagnitude==0);
 		if(transform.GetChild((int)mojaPostac).GetComponent<Animator>())
 		{

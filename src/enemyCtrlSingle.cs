@@ -123,14 +123,10 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 		StopCoroutine("spaceruj");
 		anim.SetBool("attack",false);
 		nma.SetDestination(player.position);
-		if(player.tag == "Player")
-		{
-			mainCharacterCtrlMulti mchctrl = player.GetComponent<mainCharacterCtrlMulti>();
-		}
 		if(transform.GetChild((int)mojaPostac).GetComponent<Animator>()!=null){
 			transform.GetChild((int)mojaPostac).GetComponent<Animator>().SetBool("biegnie",true);
 		}
-		yield return new WaitUntil(() => nma.hasPath==true);
+		yield return new WaitUntil(() => nma.hasPath);
 		while(nma.remainingDistance > nma.stoppingDistance)
 		{
 			nma.SetDestination(player.position);
@@ -193,7 +189,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 	{
 		if(coll.tag=="Player" || coll.tag == "family")
 		{
-			if(mojeZachowanie == enemyCtrlSingle.zachowanie.agresywny)
+			if(mojeZachowanie == zachowanie.agresywny)
 			{
 				if(coll.GetComponent<triceratopsFamilyCtrl>()!=null)
 				{
@@ -217,7 +213,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 	{
 		if(coll.tag=="Player" || coll.tag == "family")
 		{
-			if(mojeZachowanie == enemyCtrlSingle.zachowanie.agresywny)
+			if(mojeZachowanie == zachowanie.agresywny)
 			{
 				StopCoroutine(idzZaGraczemCo);
 				nma.SetDestination(initPos);
@@ -233,8 +229,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 	{
 		aSource.PlayOneShot(aSource.clip);
 		StopCoroutine(idzZaGraczemCo);
-		int atk = amount;
-		if(mojeZachowanie == enemyCtrlSingle.zachowanie.tchorzliwy)
+		if(mojeZachowanie == zachowanie.tchorzliwy)
 		{
 			nma.SetDestination(new Vector3(transform.position.x+Random.Range(-100f,100f),transform.position.y,transform.position.z+Random.Range(-20f,20f)));
 			StopCoroutine(reachPosCo);
@@ -244,7 +239,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 		}
 		// Here hp is reduced before the death check, so the enemy dies on the hit that brings it
 		// to 0 or below.
-		hp-=atk;
+		hp-=amount;
 		pasek.localScale = new Vector3(hp/100f,1,1);
 		if(hp<=0)
 		{
@@ -253,13 +248,13 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 			if(PlayerPrefs.GetInt("goldenEgg",0)>=4)
 			{
 				PlayerPrefs.SetInt("goldenEgg",0);
-				GameObject jab = Instantiate(Resources.Load<GameObject>("owoce/item_pokemon_klocek"),mainCharacterCtrl.getInstance.transform.position,Quaternion.identity);
+				Instantiate(Resources.Load<GameObject>("owoce/item_pokemon_klocek"),mainCharacterCtrl.getInstance.transform.position,Quaternion.identity);
 				GameObject ge = Instantiate(Resources.Load<GameObject>("goldenEgg"),Vector3.zero, Quaternion.identity,mainCharacterCtrl.getInstance.UIGry.transform);
 				ge.transform.localPosition = Vector3.zero;
 			}else{
 				PlayerPrefs.SetInt("goldenEgg",PlayerPrefs.GetInt("goldenEgg",0)+1);
 			}
-			if(mojaPostac == enemyCtrlSingle.rodzajPrzeciwnika.postac4)
+			if(mojaPostac == rodzajPrzeciwnika.postac4)
 			{
 				// Only postac4 gets a Rigidbody when it dies.
 				transform.GetChild((int)mojaPostac).gameObject.AddComponent<Rigidbody>();
@@ -286,13 +281,13 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 
 		}else{
 			StartCoroutine(changeTex());
-			if(mojeZachowanie!=enemyCtrlSingle.zachowanie.pasywny && mojeZachowanie !=enemyCtrlSingle.zachowanie.tchorzliwy)
+			if(mojeZachowanie!=zachowanie.pasywny && mojeZachowanie !=zachowanie.tchorzliwy)
 			{
 				idzZaGraczemCo = idzZaGraczem();
 				StartCoroutine(idzZaGraczemCo);
-			}else if(mojeZachowanie == enemyCtrlSingle.zachowanie.pasywny){
+			}else if(mojeZachowanie == zachowanie.pasywny){
 				Invoke("wlaczAnimacjeIdle",1f);
-			}else if(mojeZachowanie == enemyCtrlSingle.zachowanie.tchorzliwy){
+			}else if(mojeZachowanie == zachowanie.tchorzliwy){
 				Invoke("wlaczAnimacjeRun",1f);
 			}
 		}
@@ -327,7 +322,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 		transform.GetChild((int)mojaPostac).GetComponent<BoxCollider>().enabled = false;
 		yield return new WaitForSeconds(120);
 		// Under the same parent, so that attackFamilyCtrl still finds it among its children.
-		GameObject enemy = Instantiate(mainCharacterCtrl.getInstance.enemy[Random.Range(0,mainCharacterCtrl.getInstance.enemy.Length)], initPos, Quaternion.identity, transform.parent);
+		Instantiate(mainCharacterCtrl.getInstance.enemy[Random.Range(0,mainCharacterCtrl.getInstance.enemy.Length)], initPos, Quaternion.identity, transform.parent);
 		Destroy(this.gameObject);
 	}
 
@@ -347,7 +342,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 	IEnumerator reachPos()
 	{
 	yield return new WaitForSeconds(0.5f);
-		yield return new WaitUntil(() => nma.hasPath==true);
+		yield return new WaitUntil(() => nma.hasPath);
 		yield return new WaitUntil(() => nma.velocity.sqrMagnitude==0);
 		if(transform.GetChild((int)mojaPostac).GetComponent<Animator>())
 		{

@@ -64,8 +64,7 @@ public class fishCtrl : MonoBehaviour {
 	}
 	public void atakowany(int amount)
 	{
-		int a=amount;
-		hp-=a;
+		hp-=amount;
 		GetComponent<AudioSource>().Play();
 		if (hp <= 0)
 		{
