@@ -100,7 +100,7 @@ public class instalujDane : MonoBehaviour {
 
         // Coins and ammo are seeded only when the "monety" key is missing. On a first launch the
         // counter shows "x1000".
-        if(PlayerPrefs.HasKey("monety") == true){
+        if(PlayerPrefs.HasKey("monety")){
             globalData.dane.monetyWartosc = PlayerPrefs.GetInt("monety");
             globalData.dane.monety.text = "x" + globalData.dane.monetyWartosc.ToString();
         } else {
@@ -139,7 +139,7 @@ public class instalujDane : MonoBehaviour {
 
 
         // Tracked by its own key, so this branch can run even when coins already exist.
-        if(PlayerPrefs.HasKey("firstRun") == false)
+        if(!PlayerPrefs.HasKey("firstRun"))
         {
             PlayerPrefs.SetInt("lvl", 1);
 
@@ -148,11 +148,10 @@ public class instalujDane : MonoBehaviour {
                 // shows no items in the table. Any matching "_count" key written earlier in
                 // `Start` is removed too. The starting block below is set after this loop, so it
                 // survives.
-                var znalezionyIndex = itemy.FindIndex(y => y == item);
-                PlayerPrefs.SetInt(itemy[znalezionyIndex].name + "_count", 0);
-                if(PlayerPrefs.GetInt(itemy[znalezionyIndex].name + "_count") == 0)
+                PlayerPrefs.SetInt(item.name + "_count", 0);
+                if(PlayerPrefs.GetInt(item.name + "_count") == 0)
                 {
-                    PlayerPrefs.DeleteKey(itemy[znalezionyIndex].name + "_count");
+                    PlayerPrefs.DeleteKey(item.name + "_count");
                 }
             }
             //startowe bloki podczas pierwszego uruchomienia
@@ -192,7 +191,7 @@ public class instalujDane : MonoBehaviour {
         for(var i = 0; i < itemy.Count; i++){
             if(PlayerPrefs.HasKey(itemy[i].name + "_count"))
             {
-                GameObject stworzonyItem = Instantiate(itemy[i], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                GameObject stworzonyItem = Instantiate(itemy[i], Vector3.zero, Quaternion.identity);
 
                 // Places the item in the first empty slot. If every slot is full, the clone stays
                 // at the scene root.
@@ -332,7 +331,7 @@ public class instalujDane : MonoBehaviour {
             ammoImg.sprite = ammoSprite[11];
         } else if(bron == "c4"){
             ammoImg.sprite = ammoSprite[12];
-            ammoCount.text = PlayerPrefs.GetInt("ammoC4_m").ToString();;
+            ammoCount.text = PlayerPrefs.GetInt("ammoC4_m").ToString();
         } else if(bron == "granat"){
             ammoImg.sprite = ammoSprite[13];
             ammoCount.text = PlayerPrefs.GetInt("ammoGranat_m").ToString();

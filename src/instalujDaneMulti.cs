@@ -106,14 +106,11 @@ public class instalujDaneMulti : MonoBehaviour
 
         // Runs once per install, separate from the "monety" check, and gives every loaded item a
         // count of 500.
-        if (PlayerPrefs.HasKey("firstRun") == false)
+        if (!PlayerPrefs.HasKey("firstRun"))
         {
             foreach (GameObject item in itemy)
             {
-                // FindIndex returns the first match, which is the same object as item; duplicates
-                // in the list just write the same key twice.
-                int index = itemy.FindIndex(y => y == item);
-                PlayerPrefs.SetInt(itemy[index].name + "_count", 500);
+                PlayerPrefs.SetInt(item.name + "_count", 500);
             }
             PlayerPrefs.SetInt("firstRun", 1);
         }
@@ -334,9 +331,8 @@ public class instalujDaneMulti : MonoBehaviour
     {
         ilePotrzebujeMonetDoKupna = monety;
         cenaAmmoText.text = "x" + monety.ToString();
-        int ileMoze = PlayerPrefs.GetInt("monety");
         // Equal coins are enough: 100 coins buy a 100-coin pack and leave 0.
-        if (ileMoze < monety)
+        if (PlayerPrefs.GetInt("monety") < monety)
         {
             buyAmmoBtn.interactable = false;
             buyText.text = "NO\nCASH";
@@ -415,7 +411,7 @@ public class instalujDaneMulti : MonoBehaviour
             return;
         }
 
-        odejmnijMonety();
+        odejmijMonety();
         // Selecting the bought weapon also refreshes the ammo counter on screen.
         ustawBron(nazwaNabojuDoKupna);
     }
@@ -430,7 +426,7 @@ public class instalujDaneMulti : MonoBehaviour
         SceneManager.LoadScene("stats");
     }
 
-    private void odejmnijMonety()
+    private void odejmijMonety()
     {
         int aktualneMonety = PlayerPrefs.GetInt("monety");
         // Uses the last price shown; if that price was never set it is 0 and the purchase is free.

@@ -55,7 +55,7 @@ namespace globalData
 
         public static int liczbaPunktow;
 
-        public static globalData.poziomy funkcjaPoziomow;
+        public static poziomy funkcjaPoziomow;
 
         public static GameObject przeciaganyObiekt;
         public static bool moznaPrzeciagac;
@@ -107,7 +107,7 @@ namespace globalData
         }
 
         /// <summary>
-        /// Stores the price for odejmnijMonety and enables Buy only when the saved coin count
+        /// Stores the price for odejmijMonety and enables Buy only when the saved coin count
         /// covers it.
         /// </summary>
         public static void sprawdzCzyMamMonety(int monety)
@@ -115,9 +115,7 @@ namespace globalData
             ilePotrzebujeMonetDoKupna = monety;
             cenaAmmoText.text = "x" + monety.ToString();
 
-            int monetyPoslaniecSprawdzania = PlayerPrefs.GetInt("monety");
-
-            if (monetyPoslaniecSprawdzania < monety)
+            if (PlayerPrefs.GetInt("monety") < monety)
             {
                 buyAmmoBtn.interactable = false;
                 buyText.text = "NO\nCASH";
@@ -191,7 +189,7 @@ namespace globalData
             {
                 return;
             }
-            odejmnijMonety();
+            odejmijMonety();
             gameCtrl.ustawBron(nazwaNabojuDoKupna);
         }
 
@@ -199,10 +197,9 @@ namespace globalData
         /// Takes the price set by the last sprawdzCzyMamMonety call from the saved coins; the
         /// in-memory monetyWartosc is left unchanged.
         /// </summary>
-        public static void odejmnijMonety()
+        public static void odejmijMonety()
         {
-            int monetyOdejmij = PlayerPrefs.GetInt("monety");
-            monetyOdejmij = monetyOdejmij - ilePotrzebujeMonetDoKupna;
+            int monetyOdejmij = PlayerPrefs.GetInt("monety") - ilePotrzebujeMonetDoKupna;
             PlayerPrefs.SetInt("monety", monetyOdejmij);
             monety.text = "x" + monetyOdejmij.ToString();
         }
