@@ -280,7 +280,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 					// Melee weapon names, and the case with no weapon object, get a 4 unit ray so
 					// they only hit at arm's length. Every other weapon gets 1000 units.
-					if (bron == null || (bron != null && (bron).name == "mieczSzeroki" ||(bron).name == "bronSredniowiecznaA" ||(bron).name == "bronSredniowiecznaB" ||  (bron).name == "mieczWaski" ||(bron).name == "tasak" || (bron).name == "kosa" || (bron).name == "nozDuzy")) {
+					if (bron == null || (bron != null && bron.name == "mieczSzeroki" ||bron.name == "bronSredniowiecznaA" ||bron.name == "bronSredniowiecznaB" ||  bron.name == "mieczWaski" ||bron.name == "tasak" || bron.name == "kosa" || bron.name == "nozDuzy")) {
 						d = 4;
 					} else {
 						d = 1000;
@@ -300,9 +300,8 @@ public class przeciwnikCtrl : MonoBehaviour {
 						
 							// The player loses a random 3 to 9 HP per hit, since the int
 							// Random.Range excludes its upper bound.
-							int wartoscDoOdj = Random.Range (3, 10);
-							globalData.dane.hpGracza(-wartoscDoOdj);
-						}else if(((hit.collider).tag).Contains("c_") || niszczeKlocki == true){ //BEZPIECZNE NISZCZENIE KLOCKA + W PRZYPADKU GDY MASZ WLACZONA SZCZEGOLNA OPCJE NISZCZ KLOCKI WSZEDZIE TO NIE SPRAWDZAJ CZY TAG PO Z JE
+							globalData.dane.hpGracza(-Random.Range (3, 10));
+						}else if(hit.collider.tag.Contains("c_") || niszczeKlocki){ //BEZPIECZNE NISZCZENIE KLOCKA + W PRZYPADKU GDY MASZ WLACZONA SZCZEGOLNA OPCJE NISZCZ KLOCKI WSZEDZIE TO NIE SPRAWDZAJ CZY TAG PO Z JE
 							// A prefab named exactly like the hit tag must exist under
 							// Resources/szescianyDoZebrania. Otherwise Load returns null and
 							// Instantiate fails.
@@ -455,9 +454,9 @@ public class przeciwnikCtrl : MonoBehaviour {
 			
 			zdrowie ();
 			//DODATKOWO PODPAL PRZECIWNIKA MIOTACZEM
-			GameObject coolunek = Instantiate (efektPodpalenia, punktTrafienia, Quaternion.identity);
+			GameObject ogien = Instantiate (efektPodpalenia, punktTrafienia, Quaternion.identity);
 			// Parenting makes the fire follow the character and be destroyed with it.
-			coolunek.transform.parent = trafionaPostac.transform;
+			ogien.transform.parent = trafionaPostac.transform;
 		}
 		//AUDIO KRZYKU 
 		if (kimJestem != rodzajPrzeciwnika.Czlowiekiem) { //dla pojazdow 
@@ -584,7 +583,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			Destroy(bron); //i broni mu
 			// Setting atakujeGracza false stops Update from chasing or shooting after death.
 			atakujeGracza = false;  //zeby sobie  nie wyob
-			int exp = UnityEngine.Random.Range(5,15);
+			int exp = Random.Range(5,15);
 			PlayerPrefs.SetInt("expGained",PlayerPrefs.GetInt("expGained")+exp);
 			PlayerPrefs.SetInt("exp",PlayerPrefs.GetInt("exp")+exp);
 			if(PlayerPrefs.GetInt("exp") >=100){
@@ -626,7 +625,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 		if (kimJestem == rodzajPrzeciwnika.Czlowiekiem) {
 			// A human is removed only when off screen, so despawns are not seen.
-			if (mr.isVisible == false){  //dzieki temu zidentyfikujemy ktory przeciwnik jest przed kamera 
+			if (!mr.isVisible){  //dzieki temu zidentyfikujemy ktory przeciwnik jest przed kamera 
 				
 				if(transform.name.Contains ("zolnierz")){ //sprawdz co on ma w nazwie
 					globalData.dane.aktualnaIloscZolnierzy--;
@@ -667,7 +666,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 				// is cancelled only on that transition, so strzelamWGracza can start a new one
 				// with the standing timing.
 				if(nma.remainingDistance <= 8){ //gdy odleglosc jest mniejsza niz 8m to ewakuuj sie do stania w miejscu i strzelania 
-					if(stojePrzyGraczu == false){
+					if(!stojePrzyGraczu){
 						stojePrzyGraczu = true;
 						CancelInvoke ("strzelajWGracza"); //by nie bylo pomylek i strzelania dwa razy 
 					}
