@@ -34,7 +34,7 @@ public class createItemNow : MonoBehaviour
         }
 
         items = Array.FindAll(items, x => x != null);
-        int desiCount = 0;
+        int deskiCount = 0;
         int kamienieCount = 0;
         int kanapCount = 0;
 
@@ -44,7 +44,7 @@ public class createItemNow : MonoBehaviour
             // are not charged.
             if (items[i] == "0")
             {
-                desiCount++;
+                deskiCount++;
             }
             else if (items[i] == "1")
             {
@@ -52,11 +52,11 @@ public class createItemNow : MonoBehaviour
             }
         }
 
-        if (PlayerPrefs.GetInt("item_deska_klocek_count") >= desiCount &&
+        if (PlayerPrefs.GetInt("item_deska_klocek_count") >= deskiCount &&
             PlayerPrefs.GetInt("item_kamien_klocek_count") >= kamienieCount &&
             PlayerPrefs.GetInt("0,0,0,0_count") >= kanapCount)
         {
-            PlayerPrefs.SetInt("item_deska_klocek_count", PlayerPrefs.GetInt("item_deska_klocek_count") - desiCount);
+            PlayerPrefs.SetInt("item_deska_klocek_count", PlayerPrefs.GetInt("item_deska_klocek_count") - deskiCount);
             // A stock that drops to zero or below is removed from PlayerPrefs entirely.
             if (PlayerPrefs.GetInt("item_deska_klocek_count") <= 0)
                 PlayerPrefs.DeleteKey("item_deska_klocek_count");
@@ -82,7 +82,7 @@ public class createItemNow : MonoBehaviour
                     tempName.Append("_count");
             }
 
-            PlayerPrefs.SetInt($"{tempName}", PlayerPrefs.GetInt($"{tempName}") + 1);
+            PlayerPrefs.SetInt(tempName.ToString(), PlayerPrefs.GetInt(tempName.ToString()) + 1);
             // Started by name so that the inventory refresh runs on the game controller's
             // coroutine.
             globalData.dane.gameCtrl.StartCoroutine("zaktualizujItemy");

@@ -104,8 +104,7 @@ public class systemDrop : MonoBehaviour, IDropHandler {
                                     globalData.dane.gameCtrl.ustawBron(globalData.dane.nazwaAktualnejBroni);
                                     if (globalData.dane.przeciaganyObiekt.transform.childCount > 1)
                                     {
-                                        craftingSystem c = craftingSystem.getInstance;
-                                        c.clearAllSlots();
+                                        craftingSystem.getInstance.clearAllSlots();
                                     }
                                     Destroy(globalData.dane.przeciaganyObiekt);
                                     return;
@@ -124,8 +123,7 @@ public class systemDrop : MonoBehaviour, IDropHandler {
                                     PlayerPrefs.SetInt(globalData.dane.przeciaganyObiekt.name + "_count", ile);
                                     if (globalData.dane.przeciaganyObiekt.transform.childCount > 1)
                                     {
-                                        craftingSystem c = craftingSystem.getInstance;
-                                        c.clearAllSlots();
+                                        craftingSystem.getInstance.clearAllSlots();
                                     }
                                     Destroy(globalData.dane.przeciaganyObiekt);
                                     return;
@@ -147,8 +145,7 @@ public class systemDrop : MonoBehaviour, IDropHandler {
 
                                 if (globalData.dane.przeciaganyObiekt.transform.childCount > 1)
                                 {
-                                    craftingSystem c = craftingSystem.getInstance;
-                                    c.clearAllSlots();
+                                    craftingSystem.getInstance.clearAllSlots();
                                 }
                                 Destroy(globalData.dane.przeciaganyObiekt);
                                 break;

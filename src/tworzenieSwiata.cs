@@ -76,7 +76,7 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         if (behaviourOfFood == 0)
         {
             mainCharacterCtrl.getInstance.GetComponent<AudioSource>().PlayOneShot(mainCharacterCtrl.getInstance.clip);
-            eatingAndDrinking.getInstance.foodAmount += UnityEngine.Random.Range(5,10);
+            eatingAndDrinking.getInstance.foodAmount += Random.Range(5,10);
             eatingAndDrinking.getInstance.foodAmount = Mathf.Clamp(eatingAndDrinking.getInstance.foodAmount, 0, 100);            
             globalData.dane.hpWartosc += 20;
             globalData.dane.hpWartosc = Mathf.Clamp(globalData.dane.hpWartosc, 0, 500);
@@ -121,7 +121,7 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
                     {
                         if (toggles[i].transform.GetChild(0).childCount > 1)
                         {
-                            Transform holder = (toggles[i].transform.GetChild(0)).transform.GetChild(1);
+                            Transform holder = toggles[i].transform.GetChild(0).GetChild(1);
                             nazwaSzescianu = holder.tag;
                             if (PlayerPrefs.GetInt(nazwaSzescianu + "_count") > 0 && !globalData.dane.obrotItemu.activeInHierarchy)
                             {

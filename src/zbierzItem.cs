@@ -98,7 +98,6 @@ public class zbierzItem : MonoBehaviour {
             // Resources by tag; the tag must match a prefab name under "szescianyDoTabeli".
             PlayerPrefs.SetInt(transform.tag + "_count", 1);
             GameObject kafel = Instantiate(Resources.Load("szescianyDoTabeli/" + transform.tag), Vector3.zero, Quaternion.identity) as GameObject;
-            PlayerPrefs.SetInt(transform.tag + "_count", 1);
 
             if (transform.tag.Contains("klocek"))
             {
