@@ -62,9 +62,9 @@ public class dayNight : MonoBehaviour
             {
                 // Brightness falls from 1 toward 0 over the first 270 units. For example,
                 // fullCircle 135 gives 0.5.
-                float forAMbient = 1f - (fullCircle / 270);
-                grassMat.material.SetColor("_MainColor", new Color(forAMbient, forAMbient, forAMbient, 1f));
-                RenderSettings.ambientIntensity = forAMbient;
+                float forAmbient = 1f - (fullCircle / 270);
+                grassMat.material.SetColor("_MainColor", new Color(forAmbient, forAmbient, forAmbient, 1f));
+                RenderSettings.ambientIntensity = forAmbient;
             }
             else if (progress >= 75)
             {
@@ -73,7 +73,7 @@ public class dayNight : MonoBehaviour
                 backProgress += speed * Time.deltaTime;
                 backProgress = Mathf.Clamp(backProgress,0,90);
 
-                float forBack = (backProgress * 90 / 90) / 100;
+                float forBack = backProgress / 100;
                 grassMat.material.SetColor("_MainColor", new Color(forBack, forBack, forBack, 1f));
                 RenderSettings.ambientIntensity = forBack;
             }

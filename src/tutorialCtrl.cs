@@ -67,7 +67,7 @@ public class tutorialCtrl : MonoBehaviour
                         strzelanieUI.SetSiblingIndex(8);//8
                         yield return new WaitForSeconds(2); 
                         Instantiate(Resources.Load<GameObject>("Tutorial Data/4.cutFaster"), transform);  yield break;
-                    case 6: Destroy(transform.GetChild(0).gameObject); ; Instantiate(Resources.Load<GameObject>("Tutorial Data/5.CollectAllWoodPlanks"), transform); yield return new WaitForEndOfFrame(); yield break;
+                    case 6: Destroy(transform.GetChild(0).gameObject); Instantiate(Resources.Load<GameObject>("Tutorial Data/5.CollectAllWoodPlanks"), transform); yield return new WaitForEndOfFrame(); yield break;
                     case 7: 
                         Destroy(transform.GetChild(0).gameObject); 
                         transform.GetComponent<Image>().enabled = false;
@@ -418,7 +418,7 @@ public class tutorialCtrl : MonoBehaviour
         yield return new WaitForEndOfFrame();
         // Moving the food panel under this overlay puts it above the dimmed screen for the drop
         // prompt.
-        food.transform.SetParent(transform);
+        food.SetParent(transform);
     }
     IEnumerator theEnd()
     {

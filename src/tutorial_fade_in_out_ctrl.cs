@@ -33,32 +33,32 @@ public class tutorial_fade_in_out_ctrl : MonoBehaviour {
 
         if(currentProgress == 8)
         {
-            yield return new WaitUntil(() => tutorialCtrl.getInstance.wholeTable.gameObject.activeInHierarchy == true);
+            yield return new WaitUntil(() => tutorialCtrl.getInstance.wholeTable.gameObject.activeInHierarchy);
             tutorialCtrl.getInstance.tabelaInwentarza.SetParent(mainCharacterCtrl.getInstance.UIGry.transform);
         }
 
         if(currentProgress == 9)
         {
             StartCoroutine("checkLowerTable");
-            yield return new WaitUntil(() => checkingLowerTable == true);                  
+            yield return new WaitUntil(() => checkingLowerTable);                  
         }
 
         if (currentProgress == 10)
         {
             StartCoroutine("checkLowerTable");
-            yield return new WaitUntil(() => tutorialCtrl.getInstance.wholeTable.gameObject.activeInHierarchy == false);
+            yield return new WaitUntil(() => !tutorialCtrl.getInstance.wholeTable.gameObject.activeInHierarchy);
             tutorialCtrl.getInstance.tabelaInwentarza.SetParent(mainCharacterCtrl.getInstance.UIGry.transform);
         }
 
         if (currentProgress == 11)
         {
             StartCoroutine("checkForPlankSelected");
-            yield return new WaitUntil(() => isPlanksSelected == true);
+            yield return new WaitUntil(() => isPlanksSelected);
         }
 
         if(currentProgress == 24)
         {
-            yield return new WaitUntil(() => tutorialCtrl.getInstance.food.GetChild(0).GetChild(1).gameObject.activeInHierarchy == true);
+            yield return new WaitUntil(() => tutorialCtrl.getInstance.food.GetChild(0).GetChild(1).gameObject.activeInHierarchy);
         }
 
         if(currentProgress == 25)
@@ -85,7 +85,7 @@ public class tutorial_fade_in_out_ctrl : MonoBehaviour {
     {
 
         Transform items = tutorialCtrl.getInstance.downTable.GetChild(0).GetChild(0);
-        while(checkingLowerTable == false)
+        while(!checkingLowerTable)
         {
             for (int i = 0; i < items.childCount; i++)
             {
@@ -108,7 +108,7 @@ public class tutorial_fade_in_out_ctrl : MonoBehaviour {
     {
 
         Transform items = tutorialCtrl.getInstance.downTable.GetChild(0).GetChild(0);
-        while (isPlanksSelected == false)
+        while (!isPlanksSelected)
         {
             for (int i = 0; i < items.childCount; i++)
             {

@@ -129,7 +129,7 @@ public class wifeAndSonCtrl : MonoBehaviour
 		{
 			yield return new WaitForSeconds(Random.Range(1f, 3f));
 		}
-		if (sleeping == false)
+		if (!sleeping)
 		{
 			anim.Play("idle");
 			goToPointCo = goToPoint();
@@ -166,7 +166,7 @@ public class wifeAndSonCtrl : MonoBehaviour
 	}
 	IEnumerator goForFood()
 	{
-		if (sleeping == false)
+		if (!sleeping)
 		{
 			// Sleep can cut the play branch short, so the held bone is returned here and in
 			// goSleep.
@@ -220,7 +220,7 @@ public class wifeAndSonCtrl : MonoBehaviour
 			// division.
 			myHpImg.transform.localScale = new Vector3(hp / 100f, 1, 1);
 			eating = false;
-			if (sleeping == false)
+			if (!sleeping)
 			{
 				goToPointCo = goToPoint();
 				StartCoroutine(goToPointCo);
@@ -230,7 +230,7 @@ public class wifeAndSonCtrl : MonoBehaviour
 	IEnumerator goSleep()
 	{
 		yield return new WaitForSeconds(Random.Range(60f, 180f));
-		yield return new WaitUntil(() => eating == false);
+		yield return new WaitUntil(() => !eating);
 		if (rightHand.childCount > 0 && transform.name.Contains("son"))
 		{
 			Transform bone = rightHand.GetChild(0);
