@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class SingleTests1
+public class PlayerTests
 {
     Poziom p;
     static Text Txt(Transform t) => t.GetChild(1).GetComponent<Text>();

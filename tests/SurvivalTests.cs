@@ -1,4 +1,4 @@
-// Jobs J8–J13 of JOBS.md (issue 4): the level as Poziom builds it, loaded as scene 0 for a player
+// Jobs J8–J13 of JOBS.md: the level as Poziom builds it, loaded as scene 0 for a player
 // past the tutorial, the frame loop running and input fed as the player gives it.
 using System;
 using System.Linq;
@@ -8,7 +8,7 @@ using Xunit;
 using dane = globalData.dane;
 using Object = UnityEngine.Object;
 
-public class SingleTests2
+public class SurvivalTests
 {
     Poziom p;
     Transform Gracz => p.gracz.transform;
