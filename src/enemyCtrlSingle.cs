@@ -33,7 +33,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 
 	Transform pasek;
 	SkinnedMeshRenderer smr;
-	triceratopsFamilyCtrl wasctrl;
+	triceratopsFamilyCtrl tfctrl;
 	wifeAndSonCtrl wsctrl;
 
 	GameObject uiInfoBehaviour;
@@ -148,9 +148,9 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 				}
 			}else if(player.tag == "family")
 			{
-				wasctrl = player.GetComponent<triceratopsFamilyCtrl>();
+				tfctrl = player.GetComponent<triceratopsFamilyCtrl>();
 				wsctrl = player.GetComponent<wifeAndSonCtrl>();
-				if(wsctrl != null) wsctrl.myHp(); else wasctrl.myHp();
+				if(wsctrl != null) wsctrl.myHp(); else tfctrl.myHp();
 			}
 		}
 		if(player.tag == "Player")
@@ -166,11 +166,11 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 			}
 		}else if(player.tag == "family")
 		{
-			wasctrl = player.GetComponent<triceratopsFamilyCtrl>();
+			tfctrl = player.GetComponent<triceratopsFamilyCtrl>();
 			wsctrl = player.GetComponent<wifeAndSonCtrl>();
 			// Stops attacking a family creature once it is dead or asleep and goes back to the
 			// start point.
-			if(wsctrl != null ? wsctrl.hp>0 && !wsctrl.sleeping : wasctrl.hp>0 && !wasctrl.sleeping)
+			if(wsctrl != null ? wsctrl.hp>0 && !wsctrl.sleeping : tfctrl.hp>0 && !tfctrl.sleeping)
 			{
 				idzZaGraczemCo = idzZaGraczem();
 				StartCoroutine(idzZaGraczemCo);
