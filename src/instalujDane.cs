@@ -342,14 +342,14 @@ public class instalujDane : MonoBehaviour {
 
         // `bron` must match the name of a child of `wszystkieBronieGracza`. Otherwise `Find`
         // returns null and `.gameObject` throws.
-        GameObject s = wszystkieBronieGracza.Find(bron).gameObject;
+        GameObject wybranaBron = wszystkieBronieGracza.Find(bron).gameObject;
 
-        s.SetActive(true);
+        wybranaBron.SetActive(true);
 
         // The weapon's first child is taken as its particle effect. A weapon with no children
         // clears the effect.
-        if(s.transform.childCount != 0){
-            globalData.dane.efektBroni = s.transform.GetChild(0).GetComponent<ParticleSystem>();
+        if(wybranaBron.transform.childCount != 0){
+            globalData.dane.efektBroni = wybranaBron.transform.GetChild(0).GetComponent<ParticleSystem>();
         } else {
             globalData.dane.efektBroni = null;
         }

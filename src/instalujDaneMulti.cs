@@ -309,13 +309,13 @@ public class instalujDaneMulti : MonoBehaviour
         }
 
         //wyszukujemy broń, której mamy używać
-        GameObject bron2 = wszystkieBronieGracza.Find(bron).gameObject;
-        bron2.SetActive(true);
+        GameObject wybranaBron = wszystkieBronieGracza.Find(bron).gameObject;
+        wybranaBron.SetActive(true);
         // A weapon's first child is taken as its shot effect; a weapon without children clears the
         // effect.
-        if (bron2.transform.childCount != 0)
+        if (wybranaBron.transform.childCount != 0)
         {
-            globalData.dane.efektBroni = bron2.transform.GetChild(0).GetComponent<ParticleSystem>();
+            globalData.dane.efektBroni = wybranaBron.transform.GetChild(0).GetComponent<ParticleSystem>();
         }
         else
         {
