@@ -99,8 +99,8 @@ public class triceratopsFamilyCtrl : MonoBehaviour {
                 powieki[0].localScale = new Vector3(1, 3, 1);
                 powieki[1].localScale = new Vector3(1, 3, 1);
                 yield return new WaitForSeconds(Random.Range(30f, 60f));
-                powieki[0].localScale = new Vector3(1, 1, 1);
-                powieki[1].localScale = new Vector3(1, 1, 1);
+                powieki[0].localScale = Vector3.one;
+                powieki[1].localScale = Vector3.one;
                 sleeping = false;
                 anim.Play("run");
             }
